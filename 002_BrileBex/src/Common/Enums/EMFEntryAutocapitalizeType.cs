@@ -1,0 +1,13 @@
+namespace BrileBex.Common.Enums
+{
+    public enum EMFEntryAutocapitalizeType
+    {
+        /// <summary>
+        /// Mirrors the platform entry auto-capitalization modes; None turns capitalization off.
+        /// </summary>
+        None,
+        Words,
+        Sentences,
+        AllCharacters,
+    }
+}

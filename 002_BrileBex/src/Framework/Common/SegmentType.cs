@@ -1,0 +1,11 @@
+namespace BrileBex.Framework.Common
+{
+    public enum SegmentType
+    {
+        /// <summary>
+        /// Explicit values keep stored integers stable.
+        /// </summary>
+        Text = 0,
+        Image = 1,
+    }
+}

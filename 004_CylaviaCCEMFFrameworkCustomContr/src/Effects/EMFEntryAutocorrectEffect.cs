@@ -1,0 +1,37 @@
+using Android.Widget;
+using Cylavia.CC.EMF.Framework.CustomControls.Droid.Effects;
+using System.Linq;
+using Xamarin.Forms;
+using Xamarin.Forms.Platform.Android;
+
+[assembly: ExportEffect(typeof(EMFEntryAutocorrectEffect), "AutocorrectEffect")]
+namespace Cylavia.CC.EMF.Framework.CustomControls.Droid.Effects
+{
+    /// <summary>
+    /// Turns suggestions off when the shared effect disables autocorrect; enabling it leaves the
+    /// input type unchanged.
+    /// </summary>
+    public class EMFEntryAutocorrectEffect : PlatformEffect
+    {
+        protected override void OnAttached()
+        {
+            if (Control is EditText control)
+            {
+                if (Element?.Effects?.FirstOrDefault(e => e is Cylavia.CC.EMF.Framework.CustomControls.Effects.EMFEntryAutocorrectEffect) is Cylavia.CC.EMF.Framework.CustomControls.Effects.EMFEntryAutocorrectEffect customEffect)
+                {
+                    if (!customEffect.IsAutocorrect)
+                    {
+                        // These flags are added to the existing input type, and the visible
+                        // password variation is included alongside the no-suggestions flag.
+                        control.InputType = control.InputType | Android.Text.InputTypes.TextFlagNoSuggestions
+                            | Android.Text.InputTypes.TextVariationVisiblePassword;
+                    }
+                }
+            }
+        }
+
+        protected override void OnDetached()
+        {
+        }
+    }
+}

@@ -1,0 +1,157 @@
+using System;
+using Android.Content;
+using Android.Graphics;
+using Android.Graphics.Drawables;
+using Android.Graphics.Drawables.Shapes;
+using Android.Views;
+using Android.Widget;
+using Cylavia.CC.EMF.Framework.CustomControls;
+using Cylavia.CC.EMF.Framework.CustomControls.Droid.Renderers;
+using Xamarin.Forms;
+using Xamarin.Forms.Platform.Android;
+
+namespace Cylavia.CC.EMF.Framework.CustomControls.Droid.Renderers
+{
+	class EMFPopoverButtonControlRenderer : ButtonRenderer
+	{
+		private EMFPopoverButtonControl _emfPopoverButtonControl;
+		private PopupWindow _popupWindow;
+		private TextView _textView;
+
+		/// <summary>
+		/// Keeps an open popover centred horizontally under the button when the button is resized.
+		/// </summary>
+		protected override void OnSizeChanged(int w, int h, int oldw, int oldh)
+		{
+			base.OnSizeChanged(w, h, oldw, oldh);
+			if (_popupWindow != null && _popupWindow.IsShowing)
+			{
+				Rect dimensions = GetViewBoundsOnScreen(this.Control);
+				// Left offset that centres the popover on the button, e.g. w 400 and popover width
+				// 200 give 100.
+				int popuWidth = w / 2 - _popupWindow.Width / 2;
+				_popupWindow.Update(popuWidth, dimensions.Bottom, -1, -1);
+			}
+		}
+
+		protected override void OnElementChanged(ElementChangedEventArgs<Xamarin.Forms.Button> e)
+		{
+			base.OnElementChanged(e);
+			_emfPopoverButtonControl = e.NewElement as EMFPopoverButtonControl;
+			// The handler is added to whichever element is current when the renderer gets a new
+			// element.
+			Element.Clicked += new EventHandler(Element_Clicked);
+		}
+
+		private void Element_Clicked(object sender, EventArgs e)
+		{
+			this.DisplayPopup();
+		}
+
+		private void DisplayPopup()
+		{
+			var dimensions = GetViewBoundsOnScreen(this.Control);
+			this.ShowPopup(dimensions.Bottom);
+		}
+
+		private void DismissPopup()
+		{
+			if (_popupWindow != null)
+			{
+				_popupWindow.Dismiss();
+			}
+		}
+
+		protected override void OnElementPropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
+		{
+			// The view-model can open or close the popover by setting IsPopoverShown, not only by
+			// clicking.
+			if (e.PropertyName == "IsPopoverShown" && (_emfPopoverButtonControl != null))
+			{
+				if (_emfPopoverButtonControl.IsPopoverShown)
+				{
+					this.DisplayPopup();
+				}
+				else
+				{
+					this.DismissPopup();
+				}
+			}
+			base.OnElementPropertyChanged(sender, e);
+		}
+
+		/// <summary>
+		/// Returns the view's screen rectangle, or null when there is no view or its location
+		/// cannot be read.
+		/// </summary>
+		private Rect GetViewBoundsOnScreen(Android.Views.View v)
+		{
+			var r = new int[2];
+			if (v == null)
+				return null;
+			try
+			{
+				v.GetLocationOnScreen(r);
+			}
+			catch
+			{
+				return null;
+			}
+
+			var r2 = new Rect { Left = r[0], Top = r[1] };
+			r2.Right = r2.Left + v.Width;
+			r2.Bottom = r2.Top + v.Height;
+
+			return r2;
+		}
+
+		/// <summary>
+		/// Each call builds a new TextView and PopupWindow and replaces the stored ones, so
+		/// DismissPopup only reaches the latest popover.
+		/// </summary>
+		private void ShowPopup(int top)
+		{
+			_textView = new TextView(this.Context);
+			_textView.SetPadding(10, 10, 10, 10);
+			_textView.SetTextColor(Android.Graphics.Color.Black);
+			_textView.TextSize = 17;
+			_textView.TextAlignment = Android.Views.TextAlignment.Center;
+			_textView.TextDirection = TextDirection.Locale;
+			_textView.Text = _emfPopoverButtonControl.ContentToDisplay;
+			_popupWindow = new PopupWindow(_textView, ViewGroup.LayoutParams.WrapContent,
+				ViewGroup.LayoutParams.WrapContent);
+			_popupWindow.Height = _emfPopoverButtonControl.PopoverHeight;
+			_popupWindow.Width = _emfPopoverButtonControl.PopoverWidth;
+			_popupWindow.SetBackgroundDrawable(this.GetShape());
+			// OutsideTouchable lets a touch outside the popover reach it, so it can close without
+			// an explicit call.
+			_popupWindow.OutsideTouchable = true;
+			int popuWidth = this.Width / 2 - _popupWindow.Width / 2;
+			_popupWindow.ShowAtLocation(_textView, GravityFlags.Left | GravityFlags.Top, popuWidth, top);
+		}
+
+		private Drawable GetShape()
+		{
+			// RoundRectShape takes eight radii, an x and a y for each corner, so one value gives
+			// four equal corners.
+			var shape = new ShapeDrawable(
+				new RoundRectShape(new float[] {
+						_emfPopoverButtonControl.RoundedRectRadi,
+						_emfPopoverButtonControl.RoundedRectRadi,
+						_emfPopoverButtonControl.RoundedRectRadi,
+						_emfPopoverButtonControl.RoundedRectRadi,
+						_emfPopoverButtonControl.RoundedRectRadi,
+						_emfPopoverButtonControl.RoundedRectRadi,
+						_emfPopoverButtonControl.RoundedRectRadi,
+						_emfPopoverButtonControl.RoundedRectRadi }, null, null))
+			{
+				Paint =
+				{
+					StrokeWidth = _emfPopoverButtonControl.StrokeWidth,
+					Color = Android.Graphics.Color.ParseColor(_emfPopoverButtonControl.PopoverBackgroundColor)
+				}
+			};
+			return shape;
+		}
+	}
+}

@@ -1,0 +1,89 @@
+using Android.Text;
+using Android.Views;
+using Android.Widget;
+using Cylavia.CC.EMF.Framework.CustomControls;
+using Cylavia.CC.EMF.Framework.CustomControls.DependencyServices;
+using Cylavia.CC.EMF.Framework.CustomControls.Droid.Renderers;
+using Cylavia.CC.EMF.Framework.CustomControls.Models;
+using Xamarin.Forms;
+using Xamarin.Forms.Platform.Android;
+
+namespace Cylavia.CC.EMF.Framework.CustomControls.Droid.Renderers
+{
+    /// <summary>
+    /// Label kept to one line that lowers its font size step by step until its measured width fits.
+    /// </summary>
+    public class EMFSmartFontLabelRenderer : LabelRenderer
+    {
+        protected override void OnElementChanged(ElementChangedEventArgs<Label> e)
+        {
+            base.OnElementChanged(e);
+            var view = (EMFSmartFontLabel)Element;
+
+            var textControl = this.Control;
+            textControl.SetSingleLine(true);
+            textControl.Ellipsize = TextUtils.TruncateAt.End;
+
+            this.UpdateUi(view, textControl);
+        }
+
+        protected override void OnElementPropertyChanged
+            (object sender, System.ComponentModel.PropertyChangedEventArgs e)
+        {
+            base.OnElementPropertyChanged(sender, e);
+            var view = this.Element as EMFSmartFontLabel;
+            // The size is only recalculated when the minimum font size or the text changes.
+            if (view != null && e.PropertyName == EMFSmartFontLabel
+                .MinimumFontSizeProperty.PropertyName)
+            {
+                this.UpdateUi(view, Control);
+            }
+            else if (view != null && e.PropertyName == Label.TextProperty.PropertyName)
+            {
+                this.UpdateUi(view, Control);
+            }
+        }
+
+        private void UpdateUi(EMFSmartFontLabel view, TextView control)
+        {
+            // Measure with a very wide limit so the text's natural single-line width shows up in
+            // MeasuredWidth.
+            int width = MeasureSpec.MakeMeasureSpec(5000, MeasureSpecMode.AtMost);
+            int height = MeasureSpec.MakeMeasureSpec(0, MeasureSpecMode.Unspecified);
+            // Text at or under CharacterLimit is never shrunk.
+            if (control.Text.Length > view.CharacterLimit)
+            {
+                control.Measure(width, height);
+                double maxWidth = view.Width;
+                if (view.WidthPercentage > 0)
+                {
+                    // WidthPercentage of the display width overrides the element width, e.g. 1080
+                    // wide at 50 gives 540.
+                    maxWidth = (Display.Width * view.WidthPercentage / 100);
+                }
+
+                while (control.MeasuredWidth > maxWidth)
+                {
+                    // MinimumFontSize is the lower bound, and the loop stops there even if the
+                    // text still does not fit.
+                    if (view.FontSize <= view.MinimumFontSize)
+                    {
+                        break;
+                    }
+
+                    view.FontSize = view.FontSize - 1;
+                    control.Measure(width, height);
+                }
+            }
+        }
+
+        public static IDisplay Display
+        {
+            get
+            {
+                return DependencyService.Get<IDisplay>();
+            }
+        }
+
+    }
+}
