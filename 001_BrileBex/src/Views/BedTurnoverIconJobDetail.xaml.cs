@@ -11,7 +11,6 @@ using BrileBex.Common.Helpers;
 using BrileBex.Models;
 using BrileBex.Views;
 using BrileBex.Common.Exceptions;
-using BrileBex.Services.TaskService;
 
 
 namespace BrileBex.Views

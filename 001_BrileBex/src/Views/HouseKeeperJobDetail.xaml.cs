@@ -1,8 +1,6 @@
 using System.Security.Cryptography;
 using BrileBex.Common;
-using ConstEnums;
 using Plugin.Settings;
-using PointPlatform.Service.SyncModel.Defined;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -7,7 +7,7 @@ using BrileBex.Common.Exceptions;
 using BrileBex.Common.Helpers;
 using BrileBex.Common.Models;
 using BrileBex.Common.Services;
-using BrileBex.Framework.CustomControls;
+using Cylavia.CC.EMF.Framework.CustomControls;
 using BrileBex.ViewModels;
 using Xamarin.Essentials;
 using Xamarin.Forms;

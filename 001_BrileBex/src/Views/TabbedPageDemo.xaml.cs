@@ -1,4 +1,3 @@
-using BrileBex.Common.Entities;
 using System.Collections.Generic;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

@@ -1,4 +1,4 @@
-namespace BrileBex.Common.Enums
+namespace Cylavia.CC.EMF.Framework.Common.Enums
 {
     public enum EMFEntryAutocapitalizeType
     {

@@ -1,7 +1,7 @@
 using System;
 using System.Linq;
 
-namespace BrileBex.Framework.Common
+namespace Cylavia.CC.EMF.Framework.Common
 {
     /*
      * This enum defines the background type used within the framework. 

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
-namespace BrileBex.Framework.Common
+namespace Cylavia.CC.EMF.Framework.Common
 {
     public class Constants
     {

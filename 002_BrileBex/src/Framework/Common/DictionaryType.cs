@@ -1,4 +1,4 @@
-namespace BrileBex.Framework.Common
+namespace Cylavia.CC.EMF.Framework.Common
 {
     public enum DictionaryType
     {

@@ -1,5 +1,5 @@
-namespace BrileBex.Framework.CustomControls.Effects {
-	using BrileBex.Common.Enums;
+namespace Cylavia.CC.EMF.Framework.CustomControls.Effects {
+	using Cylavia.CC.EMF.Framework.Common.Enums;
 	using Xamarin.Forms;
 
 	public class EMFEntryAutocapitalizeEffect: RoutingEffect {

@@ -1,4 +1,4 @@
-namespace BrileBex.Framework.CustomControls.Effects {
+namespace Cylavia.CC.EMF.Framework.CustomControls.Effects {
     using Xamarin.Forms;
 
     public class EMFEntryAutocorrectEffect : RoutingEffect {

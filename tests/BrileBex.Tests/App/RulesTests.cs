@@ -1,0 +1,105 @@
+using System;
+using System.Globalization;
+using BrileBex.Common.Helpers;
+using BrileBex.Common.Models;
+using BrileBex.Converters;
+using BrileBex.Helpers;
+using Xamarin.Forms;
+using Xunit;
+
+namespace BrileBex.Tests.App
+{
+    public class ConverterTests
+    {
+        [Fact]
+        public void DateConverter_ShowsDay_UnknownForEmpty_BlankForUnparseable()
+        {
+            var converter = new DateConverter();
+            Assert.Equal("05-Mar-2024", converter.Convert("2024-03-05T14:05:00", typeof(string), null, CultureInfo.InvariantCulture));
+            Assert.Equal("UNKNOWN", converter.Convert(null, typeof(string), null, CultureInfo.InvariantCulture));
+            Assert.Equal("UNKNOWN", converter.Convert("", typeof(string), null, CultureInfo.InvariantCulture));
+            Assert.Null(converter.Convert("not a date", typeof(string), null, CultureInfo.InvariantCulture));
+        }
+
+        [Fact]
+        public void DateTimeConverter_UsesTwelveHourClock_AndPassesNullThrough()
+        {
+            var converter = new DateTimeConverter();
+            Assert.Equal("05-Mar-2024 02:05", converter.Convert("2024-03-05T14:05:00", typeof(string), null, CultureInfo.InvariantCulture));
+            Assert.Null(converter.Convert(null, typeof(string), null, CultureInfo.InvariantCulture));
+            Assert.Null(converter.Convert("garbage", typeof(string), null, CultureInfo.InvariantCulture));
+        }
+    }
+
+    public class InboxDataTemplateSelectorTests
+    {
+        private class Selector : InboxDataTemplateSelector
+        {
+            public DataTemplate Pick(object item) => OnSelectTemplate(item, null);
+        }
+
+        [Fact]
+        public void OnlyAnAdHocSubjectGetsTheAdHocTemplate()
+        {
+            var selector = new Selector { AdHocMessageTemplate = new DataTemplate(), GeneratedMessageTemplate = new DataTemplate() };
+            Assert.Same(selector.AdHocMessageTemplate, selector.Pick(new MessageDto { Subject = "Ad Hoc Message" }));
+            Assert.Same(selector.GeneratedMessageTemplate, selector.Pick(new MessageDto { Subject = "ad hoc message" }));
+            Assert.Same(selector.GeneratedMessageTemplate, selector.Pick(new MessageDto { Subject = "" }));
+        }
+    }
+
+    public class JobRulesTests
+    {
+        [Theory]
+        [InlineData("ASGN", "Assigned")]
+        [InlineData("IPRG", "In Progress")]
+        [InlineData("DLAY", "Delayed")]
+        [InlineData("CMPL", "Complete")]
+        [InlineData("CNCL", "Cancelled")]
+        [InlineData("XXXX", "XXXX")]
+        public void JobStateHelper_DescribesEachState(string code, string text)
+        {
+            Assert.Equal(text, JobStateHelper.GetJobStatusDescription(code));
+        }
+
+        [Fact]
+        public void SetBedTileColor_FollowsTheJobState()
+        {
+            var job = new JobDto { WkflowStatCd = "ASGN" };
+            job.SetBedTileColor();
+            Assert.Equal(Color.Red, job.BedTileColor);
+            job.WkflowStatCd = "IPRG";
+            job.SetBedTileColor();
+            Assert.Equal(Color.Gold, job.BedTileColor);
+            Assert.Equal(Color.Black, job.BedTileTextColor);
+            job.WkflowStatCd = "CMPL";
+            job.SetBedTileColor();
+            Assert.Equal(Color.Green, job.BedTileColor);
+        }
+
+        [Fact]
+        public void CreateJobFromMobileJob_FillsTheRowFields()
+        {
+            var job = new JobDto { WkflowStatCd = "DLAY", PatientName = "Doe, Jane", ModeOfTransportDescript = null, JobAssignedDateTime = DateTime.Now.AddMinutes(-12.5) };
+            job.CreateJobFromMobileJob();
+            Assert.Equal("Delayed", job.WkflowStatDescript);
+            Assert.True(job.IsJobForPatient);
+            Assert.False(job.MOTVisibility);
+            Assert.Equal("12 min", job.BedInfoCleanTimer);
+
+            var bed = new JobDto { WkflowStatCd = "ASGN", ModeOfTransportDescript = "Wheelchair" };
+            bed.CreateJobFromMobileJob();
+            Assert.False(bed.IsJobForPatient);
+            Assert.True(bed.MOTVisibility);
+            Assert.Equal(string.Empty, bed.BedInfoCleanTimer);
+        }
+
+        [Fact]
+        public void HighAndStatAreThePriorityFlags()
+        {
+            Assert.True(new JobDto { PriorityCd = "STAT" }.IsHighOrStatPriority);
+            Assert.True(new JobDto { PriorityCd = "HIGH" }.IsHighOrStatPriority);
+            Assert.False(new JobDto { PriorityCd = "ROUT" }.IsHighOrStatPriority);
+        }
+    }
+}
