@@ -72,8 +72,8 @@ namespace Java.Interop {
 				// Type.GetType is given a name with no assembly qualifier, so it looks only in the
 				// calling assembly and the core library. The wrapper types therefore have to be
 				// compiled into this same assembly. If a name cannot be resolved there, the result
-				// is null rather than an exception.
-				return managedType == null ? null : Type.GetType (managedType);
+				// is null rather than an exception. A nested type's '/' becomes the '+' Type.GetType reads.
+				return managedType == null ? null : Type.GetType (managedType.Replace ('/', '+'));
 			}
 			
 			
@@ -139,8 +139,8 @@ namespace Java.Interop {
 							"com/symbol/emdk/barcode/Scanner$TriggerType:Symbol.XamarinEMDK.Barcode.Scanner/TriggerTypes",
 							"com/symbol/emdk/barcode/ScannerConfig:Symbol.XamarinEMDK.Barcode.ScannerConfig",
 							"com/symbol/emdk/barcode/ScannerConfig$AdaptiveScanning:Symbol.XamarinEMDK.Barcode.ScannerConfig/AdaptiveScanning",
-							"com/symbol/emdk/barcode/ScannerConfig$AimingPattern:Symbol.XamarinEMDK.Barcode.ScannerConfig/AimingPattern",
 							"com/symbol/emdk/barcode/ScannerConfig$AimType:Symbol.XamarinEMDK.Barcode.ScannerConfig/AimType",
+							"com/symbol/emdk/barcode/ScannerConfig$AimingPattern:Symbol.XamarinEMDK.Barcode.ScannerConfig/AimingPattern",
 							"com/symbol/emdk/barcode/ScannerConfig$AudioStreamType:Symbol.XamarinEMDK.Barcode.ScannerConfig/AudioStreamType",
 							"com/symbol/emdk/barcode/ScannerConfig$BeamWidth:Symbol.XamarinEMDK.Barcode.ScannerConfig/BeamWidth",
 							"com/symbol/emdk/barcode/ScannerConfig$BooklandFormat:Symbol.XamarinEMDK.Barcode.ScannerConfig/BooklandFormat",
@@ -190,10 +190,10 @@ namespace Java.Interop {
 							"com/symbol/emdk/barcode/ScannerConfig$DecoderParams$Tlc39:Symbol.XamarinEMDK.Barcode.ScannerConfig/DecoderParameters/Tlc39Decoder",
 							"com/symbol/emdk/barcode/ScannerConfig$DecoderParams$TriOptic39:Symbol.XamarinEMDK.Barcode.ScannerConfig/DecoderParameters/TriOptic39Decoder",
 							"com/symbol/emdk/barcode/ScannerConfig$DecoderParams$UkPostal:Symbol.XamarinEMDK.Barcode.ScannerConfig/DecoderParameters/UkPostalDecoder",
+							"com/symbol/emdk/barcode/ScannerConfig$DecoderParams$UpcEanParams:Symbol.XamarinEMDK.Barcode.ScannerConfig/DecoderParameters/UpcEanParameters",
 							"com/symbol/emdk/barcode/ScannerConfig$DecoderParams$Upca:Symbol.XamarinEMDK.Barcode.ScannerConfig/DecoderParameters/UpcaDecoder",
 							"com/symbol/emdk/barcode/ScannerConfig$DecoderParams$Upce0:Symbol.XamarinEMDK.Barcode.ScannerConfig/DecoderParameters/Upce0Decoder",
 							"com/symbol/emdk/barcode/ScannerConfig$DecoderParams$Upce1:Symbol.XamarinEMDK.Barcode.ScannerConfig/DecoderParameters/Upce1Decoder",
-							"com/symbol/emdk/barcode/ScannerConfig$DecoderParams$UpcEanParams:Symbol.XamarinEMDK.Barcode.ScannerConfig/DecoderParameters/UpcEanParameters",
 							"com/symbol/emdk/barcode/ScannerConfig$DecoderParams$Us4State:Symbol.XamarinEMDK.Barcode.ScannerConfig/DecoderParameters/Us4StateDecoder",
 							"com/symbol/emdk/barcode/ScannerConfig$DecoderParams$Us4StateFics:Symbol.XamarinEMDK.Barcode.ScannerConfig/DecoderParameters/Us4StateFicsDecoder",
 							"com/symbol/emdk/barcode/ScannerConfig$DecoderParams$UsPlanet:Symbol.XamarinEMDK.Barcode.ScannerConfig/DecoderParameters/UsPlanetDecoder",
