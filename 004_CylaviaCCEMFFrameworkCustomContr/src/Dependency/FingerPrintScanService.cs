@@ -97,7 +97,7 @@ namespace Cylavia.CC.EMF.Framework.CustomControls.Droid.Dependency
         {
             // Moves to Cancelled even if no scan was started; the signal is null until
             // Authenticate starts one.
-            UpdateState(ScanningState.Cancelled);
+            UpdateState(ScanningState.AppCancelled);
             cancellationSignal?.Cancel();
         }
 

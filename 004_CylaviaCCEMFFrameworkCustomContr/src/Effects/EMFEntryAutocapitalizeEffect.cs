@@ -5,8 +5,8 @@ using System.Linq;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 
-[assembly: ResolutionGroupName("EMF.Framework")]
-[assembly: ExportEffect(typeof(EMFEntryAutocapitalizeEffect), "AutocapitalizeEffect")]
+[assembly: ResolutionGroupName("CustomControls")]
+[assembly: ExportEffect(typeof(EMFEntryAutocapitalizeEffect), "EMFEntryAutocapitalizeEffect")]
 namespace Cylavia.CC.EMF.Framework.CustomControls.Droid.Effects
 {
     /// <summary>
@@ -23,7 +23,7 @@ namespace Cylavia.CC.EMF.Framework.CustomControls.Droid.Effects
 				{
 					switch (customEffect.AutocapitalizeType)
 					{
-						case EMFEntryAutocapitalizeType.Default:
+						case EMFEntryAutocapitalizeType.None:
 							control.SetAllCaps(false);
 							break;
 						case EMFEntryAutocapitalizeType.Sentences:
@@ -34,7 +34,7 @@ namespace Cylavia.CC.EMF.Framework.CustomControls.Droid.Effects
 						case EMFEntryAutocapitalizeType.Words:
 							control.InputType = Android.Text.InputTypes.TextFlagCapWords;
 							break;
-						case EMFEntryAutocapitalizeType.Characters:
+						case EMFEntryAutocapitalizeType.AllCharacters:
 							control.InputType = Android.Text.InputTypes.TextFlagCapCharacters;
 							// The caps display is set only here and reset only by Default, so
 							// Sentences and Words keep whatever caps setting the view already had.

@@ -4,7 +4,7 @@ using System.Linq;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 
-[assembly: ExportEffect(typeof(EMFEntryAutocorrectEffect), "AutocorrectEffect")]
+[assembly: ExportEffect(typeof(EMFEntryAutocorrectEffect), "EMFEntryAutocorrectEffect")]
 namespace Cylavia.CC.EMF.Framework.CustomControls.Droid.Effects
 {
     /// <summary>

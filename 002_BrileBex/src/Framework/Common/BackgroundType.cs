@@ -17,5 +17,6 @@ namespace Cylavia.CC.EMF.Framework.Common
         Color,
         Image,
         Gradient,
+        GradientNoBorder,
     }
 }
