@@ -12,5 +12,7 @@ namespace BrileBex.Common.Models
         public List<BedDto> BedList { get; set; }
         public List<CleanTypeDto> CleanTypeList { get; set; }
         public List<CleanPriorityDto> CleanPriorityList { get; set; }
+        public string CurrentCleanTypeCd { get; set; }
+        public string CurrentCleanPriorityCd { get; set; }
     }
 }
