@@ -4,6 +4,7 @@ using Cylavia.CC.EMF.Framework.Common;
 using Cylavia.CC.EMF.Framework.CustomControls.DependencyServices;
 using System.Xml.Linq;
 
+[assembly: Dependency(typeof(Cylavia.CC.EMF.Framework.CustomControls.Droid.SetResManager))]
 namespace Cylavia.CC.EMF.Framework.CustomControls.Droid
 {
     public class SetResManager : ISetResourceManager

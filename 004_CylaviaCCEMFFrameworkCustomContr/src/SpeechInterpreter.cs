@@ -5,6 +5,7 @@ using Android.App;
 using Cylavia.CC.EMF.Framework.Common;
 using Cylavia.CC.EMF.Framework.CustomControls.Droid.Dependency;
 
+[assembly: Xamarin.Forms.Dependency(typeof(Cylavia.CC.EMF.Framework.CustomControls.Droid.SpeechInterpreter))]
 namespace Cylavia.CC.EMF.Framework.CustomControls.Droid
 {
 	public class SpeechInterpreter : ISpeechInterpreter

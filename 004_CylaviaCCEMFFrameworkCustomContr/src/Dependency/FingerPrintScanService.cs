@@ -8,6 +8,7 @@ using Cylavia.CC.EMF.Framework.CustomControls.Droid.Dependency;
 using Cylavia.CC.EMF.Framework.CustomControls.DependencyServices;
 using Xamarin.Forms;
 using static Android.Support.V4.Hardware.Fingerprint.FingerprintManagerCompat;
+using Application = Android.App.Application;
 
 [assembly: Xamarin.Forms.Dependency(typeof(FingerPrintScanService))]
 namespace Cylavia.CC.EMF.Framework.CustomControls.Droid.Dependency

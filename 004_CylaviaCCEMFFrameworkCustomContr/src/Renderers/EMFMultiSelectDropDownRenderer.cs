@@ -11,6 +11,7 @@ using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 using Cylavia.CC.EMF.Framework.CustomControls.Interfaces;
 
+[assembly: ExportRenderer(typeof(EMFDropDownControlExtended), typeof(EMFMultiSelectDropDownRenderer))]
 namespace Cylavia.CC.EMF.Framework.CustomControls.Droid.Renderers
 {
     /// <summary>

@@ -9,7 +9,9 @@ using Cylavia.CC.EMF.Framework.CustomControls;
 using Cylavia.CC.EMF.Framework.CustomControls.Droid.Renderers;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
+using Rect = Android.Graphics.Rect;
 
+[assembly: ExportRenderer(typeof(EMFPopoverButtonControl), typeof(EMFPopoverButtonControlRenderer))]
 namespace Cylavia.CC.EMF.Framework.CustomControls.Droid.Renderers
 {
 	class EMFPopoverButtonControlRenderer : ButtonRenderer

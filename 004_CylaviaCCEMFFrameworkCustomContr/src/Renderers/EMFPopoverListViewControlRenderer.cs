@@ -9,6 +9,7 @@ using Cylavia.CC.EMF.Framework.CustomControls.Droid.Renderers;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: ExportRenderer(typeof(EMFPopoverListViewControl), typeof(EMFPopoverListViewControlRenderer))]
 namespace Cylavia.CC.EMF.Framework.CustomControls.Droid.Renderers
 {
 	/// <summary>

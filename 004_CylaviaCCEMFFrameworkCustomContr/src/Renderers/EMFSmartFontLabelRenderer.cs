@@ -8,6 +8,7 @@ using Cylavia.CC.EMF.Framework.CustomControls.Models;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: ExportRenderer(typeof(EMFSmartFontLabel), typeof(EMFSmartFontLabelRenderer))]
 namespace Cylavia.CC.EMF.Framework.CustomControls.Droid.Renderers
 {
     /// <summary>

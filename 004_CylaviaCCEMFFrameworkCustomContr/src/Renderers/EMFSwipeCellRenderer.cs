@@ -11,6 +11,7 @@ using View = Android.Views.View;
 using Button = Android.Widget.Button;
 using RelativeLayout = Android.Widget.RelativeLayout;
 
+[assembly: ExportRenderer(typeof(SwipeCell), typeof(EMFSwipeCellRenderer))]
 namespace Cylavia.CC.EMF.Framework.CustomControls.Droid.Renderers
 {
     /// <summary>

@@ -12,6 +12,7 @@ using Cylavia.CC.EMF.Framework.CustomControls.Droid.Renderers;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: ExportRenderer(typeof(Cylavia.CC.EMF.Framework.CustomControls.EMFTabbedPage), typeof(EMFTabbedPageRenderer))]
 namespace Cylavia.CC.EMF.Framework.CustomControls.Droid.Renderers
 {
     /// <summary>

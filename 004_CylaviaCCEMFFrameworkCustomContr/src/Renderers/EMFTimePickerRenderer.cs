@@ -12,6 +12,7 @@ using Cylavia.CC.EMF.Framework.CustomControls.Droid.Renderers;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: ExportRenderer(typeof(EMFTimePicker), typeof(EMFTimePickerRenderer))]
 namespace Cylavia.CC.EMF.Framework.CustomControls.Droid.Renderers
 {
     /// <summary>

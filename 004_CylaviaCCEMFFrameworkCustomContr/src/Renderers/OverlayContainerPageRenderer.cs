@@ -6,6 +6,7 @@ using Android.Util;
 using Android.Widget;
 using Android.Content;
 using Cylavia.CC.EMF.Framework.CustomControls.Droid.Renderers;
+using Rect = Cylavia.CC.EMF.Framework.CustomControls.Controls.Rect;
 
 [assembly: ExportRenderer(typeof(OverlayContainerPage), typeof(OverlayContainerPageRenderer))]
 namespace Cylavia.CC.EMF.Framework.CustomControls.Droid.Renderers

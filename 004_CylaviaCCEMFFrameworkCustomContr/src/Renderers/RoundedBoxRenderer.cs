@@ -6,6 +6,8 @@ using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 using Android.Util;
 using Cylavia.CC.EMF.Framework.CustomControls.Droid;
+using Color = Android.Graphics.Color;
+using Rect = Android.Graphics.Rect;
 
 [assembly: ExportRenderer(typeof(RoundedBox), typeof(RoundedBoxRenderer))]
 namespace Cylavia.CC.EMF.Framework.CustomControls.Droid.Renderers
