@@ -1,45 +1,36 @@
 // Part of the phone stand-in (the device): counts the app's HTTP requests still waiting for an
-// answer, read from .NET's HttpClient diagnostics, so the device knows when the app is idle.
-using System;
-using System.Collections.Generic;
-using System.Diagnostics;
+// answer, read from .NET's HttpClient telemetry events, so the device knows when the app is idle.
+using System.Diagnostics.Tracing;
 using System.Threading;
 
 namespace AndroidDevice
 {
-    internal sealed class HttpWatch : IObserver<DiagnosticListener>, IObserver<KeyValuePair<string, object>>
+    internal sealed class HttpWatch : EventListener
     {
+        private static readonly object Gate = new object();
         private static int inFlight;
-        private static int started;
+        private static HttpWatch instance;
 
         internal static int InFlight => Volatile.Read(ref inFlight);
 
         internal static void Start()
         {
-            if (Interlocked.Exchange(ref started, 1) == 0)
-                DiagnosticListener.AllListeners.Subscribe(new HttpWatch());
+            lock (Gate)
+                instance = instance ?? new HttpWatch();
         }
 
-        public void OnNext(DiagnosticListener listener)
+        protected override void OnEventSourceCreated(EventSource source)
         {
-            if (listener.Name == "HttpHandlerDiagnosticListener")
-                listener.Subscribe(this, name => name == "System.Net.Http.Request" || name == "System.Net.Http.Response");
+            if (source.Name == "System.Net.Http")
+                EnableEvents(source, EventLevel.Informational);
         }
 
-        public void OnNext(KeyValuePair<string, object> value)
+        protected override void OnEventWritten(EventWrittenEventArgs e)
         {
-            if (value.Key == "System.Net.Http.Request")
+            if (e.EventName == "RequestStart")
                 Interlocked.Increment(ref inFlight);
-            else if (value.Key == "System.Net.Http.Response")
+            else if (e.EventName == "RequestStop")
                 Interlocked.Decrement(ref inFlight);
-        }
-
-        public void OnCompleted()
-        {
-        }
-
-        public void OnError(Exception error)
-        {
         }
     }
 }

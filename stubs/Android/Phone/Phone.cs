@@ -30,7 +30,7 @@ namespace AndroidDevice
         public bool Zebra { get; set; }
     }
 
-    public sealed class Phone : IDisposable
+    public sealed partial class Phone : IDisposable
     {
         private static readonly TimeSpan IdleLimit = TimeSpan.FromSeconds(60);
 
