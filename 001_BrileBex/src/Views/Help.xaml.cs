@@ -9,6 +9,7 @@ namespace BrileBex.Views
     {
         public Help()
         {
+            // Loads the compiled XAML; named elements stay null until this runs.
             InitializeComponent();
 
             NavigationPage.SetHasBackButton(this, true);
