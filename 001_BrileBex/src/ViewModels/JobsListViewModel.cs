@@ -81,6 +81,7 @@ namespace BrileBex.ViewModels
             foreach (var job in housekeeperJobs)
             {
                 job.PersNbr = persNbr;
+                job.CreateJobFromMobileJob();
             }
 
             if(IsUseIconEnabled)

@@ -1,5 +1,6 @@
 using System.ComponentModel;
 using BrileBex.Common.Interfaces;
+using BrileBex.Common.Models;
 
 namespace BrileBex.ViewModels
 {
@@ -28,6 +29,19 @@ namespace BrileBex.ViewModels
         protected void OnPropertyChanged(string propertyName)
         {
             PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
+        }
+
+        /// <summary>
+        /// The signed-in account a job or message belongs to: the linked multi-role account when
+        /// the person number is its own, otherwise the primary account.
+        /// </summary>
+        protected static AccountModel AccountFor(long persNbr)
+        {
+            if (App.AccountModelMultiUser != null && App.AccountModelMultiUser.PersNbr == persNbr)
+            {
+                return App.AccountModelMultiUser;
+            }
+            return App.AccountModel;
         }
     }
 }

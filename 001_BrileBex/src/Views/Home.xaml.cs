@@ -259,6 +259,9 @@ namespace BrileBex.Views
                                     // Logout runs only after a successful check-out. The login
                                     // page then replaces the whole menu.
                                     await App.DataService.Logout(App.AccountModel);
+                                    App.AccountModel = null;
+                                    App.masterPage = null;
+                                    App.home = null;
                                     Application.Current.MainPage = new LoginPage(Settings.SystemVersion);
                                 }
                             }

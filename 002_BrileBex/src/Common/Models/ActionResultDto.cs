@@ -9,5 +9,8 @@ namespace BrileBex.Common.Models
         public bool Succeeded { get; set; }
         public string Error { get; set; }
         public string PrevWkflowStatCd { get; set; }
+
+        /// <summary>True when the action failed; RequestBedClean reads the outcome this way.</summary>
+        public bool HasError => !Succeeded;
     }
 }

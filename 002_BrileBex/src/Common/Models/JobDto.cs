@@ -37,6 +37,7 @@ namespace BrileBex.Common.Models
         // Transport jobs
         public string FromLocn { get; set; }
         public string ToLocn { get; set; }
+        public string TransportTypDesc { get; set; }
         public string TransportRequestTypDescript { get; set; }
         public string ModeOfTransportDescript { get; set; }
         public string PatientName { get; set; }
