@@ -94,11 +94,6 @@ namespace Android.Content
         {
             return Extras.Get(name) as IList<string>;
         }
-
-        public int GetIntExtra(string name, int defaultValue)
-        {
-            return Extras.Get(name) is int value ? value : defaultValue;
-        }
     }
 }
 

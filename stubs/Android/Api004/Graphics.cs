@@ -89,7 +89,6 @@ namespace Android.Graphics
         {
             public static readonly Style Fill = new Style();
             public static readonly Style Stroke = new Style();
-            public static readonly Style FillAndStroke = new Style();
         }
 
         private Style style = Style.Fill;
@@ -129,10 +128,6 @@ namespace Android.Graphics
         public int Right { get; set; }
 
         public int Bottom { get; set; }
-
-        public int Width() => Right - Left;
-
-        public int Height() => Bottom - Top;
 
         public override string ToString() => $"Rect({Left}, {Top} - {Right}, {Bottom})";
     }
@@ -344,8 +339,8 @@ namespace Android.Graphics
         /// </summary>
         public void DrawRoundRect(RectF rect, float rx, float ry, Paint paint)
         {
-            float half = paint.GetStyle() == Paint.Style.Fill ? 0 : Math.Max(paint.StrokeWidth, 1) / 2;
-            bool fill = paint.GetStyle() != Paint.Style.Stroke;
+            bool fill = paint.GetStyle() == Paint.Style.Fill;
+            float half = fill ? 0 : Math.Max(paint.StrokeWidth, 1) / 2;
             float left = rect.Left + dx, top = rect.Top + dy, right = rect.Right + dx, bottom = rect.Bottom + dy;
             for (int y = Math.Max(0, (int)(top - half)); y < Math.Min(bitmap.Height, (int)Math.Ceiling(bottom + half)); y++)
             {

@@ -166,27 +166,23 @@ namespace Javax.Crypto
     public enum CipherMode
     {
         EncryptMode = 1,
-        DecryptMode = 2,
     }
 
     public interface ISecretKey : IKey
     {
     }
 
-    /// <summary>A random AES key; one that needs the user's fingerprint is usable only after a scan.</summary>
+    /// <summary>A random AES key.</summary>
     internal sealed class AesKey : ISecretKey
     {
-        internal AesKey(byte[] bytes, bool userAuthenticationRequired)
+        internal AesKey(byte[] bytes)
         {
             Bytes = bytes;
-            UserAuthenticationRequired = userAuthenticationRequired;
         }
 
         public string Algorithm => KeyProperties.KeyAlgorithmAes;
 
         internal byte[] Bytes { get; }
-
-        internal bool UserAuthenticationRequired { get; }
     }
 
     /// <summary>Makes AES keys; with the "AndroidKeyStore" provider the key is kept under the spec's alias.</summary>
@@ -214,20 +210,16 @@ namespace Javax.Crypto
 
         public ISecretKey GenerateKey()
         {
-            var key = new AesKey(RandomNumberGenerator.GetBytes(32), spec?.IsUserAuthenticationRequired == true);
+            var key = new AesKey(RandomNumberGenerator.GetBytes(32));
             if (keyStore && spec != null)
                 Phone.Current.Keys[spec.KeystoreAlias] = key;
             return key;
         }
     }
 
-    /// <summary>AES/CBC/PKCS7Padding on an AES key, with a fresh IV for encryption.</summary>
+    /// <summary>AES/CBC/PKCS7Padding on an AES key; a fingerprint scan unlocks it for the key's use.</summary>
     public partial class Cipher : Java.Lang.Object
     {
-        private AesKey key;
-        private CipherMode mode;
-        private byte[] iv;
-
         private Cipher()
         {
         }
@@ -239,27 +231,17 @@ namespace Javax.Crypto
             return new Cipher();
         }
 
-        /// <summary>True once a fingerprint scan has unlocked the cipher for its key.</summary>
-        internal bool Authenticated { get; set; }
+        internal IKey Key { get; private set; }
 
-        public byte[] GetIV() => iv;
+        internal CipherMode Mode { get; private set; }
+
+        /// <summary>True once a fingerprint scan has unlocked the cipher.</summary>
+        internal bool Authenticated { get; set; }
 
         public void Init(CipherMode opmode, IKey key)
         {
-            this.key = key as AesKey ?? throw new Java.Lang.Throwable("java/security/InvalidKeyException", "not an AES key");
-            mode = opmode;
-            iv = RandomNumberGenerator.GetBytes(16);
-        }
-
-        public byte[] DoFinal(byte[] input)
-        {
-            if (key.UserAuthenticationRequired && !Authenticated)
-                throw new Java.Lang.Throwable("javax/crypto/IllegalBlockSizeException", "User not authenticated");
-            using (var aes = Aes.Create())
-            {
-                aes.Key = key.Bytes;
-                return mode == CipherMode.EncryptMode ? aes.EncryptCbc(input, iv) : aes.DecryptCbc(input, iv);
-            }
+            Key = key as AesKey ?? throw new Java.Lang.Throwable("java/security/InvalidKeyException", "not an AES key");
+            Mode = opmode;
         }
     }
 }

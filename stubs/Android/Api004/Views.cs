@@ -342,15 +342,6 @@ namespace Android.Views
             return true;
         }
 
-        public void ClearFocus()
-        {
-            if (IsFocused)
-            {
-                IsFocused = false;
-                FocusChange?.Invoke(this, new FocusChangeEventArgs(false));
-            }
-        }
-
         /// <summary>A touch listener takes the touch; otherwise the view's own handling does.</summary>
         public virtual bool DispatchTouchEvent(MotionEvent e)
         {
@@ -663,11 +654,6 @@ namespace Android.Views
         public void SetFlags(WindowManagerFlags flags, WindowManagerFlags mask)
         {
             Flags = (Flags & ~mask) | (flags & mask);
-        }
-
-        public void AddFlags(WindowManagerFlags flags)
-        {
-            Flags |= flags;
         }
     }
 
