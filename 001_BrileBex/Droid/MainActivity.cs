@@ -2,6 +2,7 @@ using Android.App;
 using Android.Content;
 using Android.Content.PM;
 using Android.OS;
+using Cylavia.CC.EMF.Framework.CustomControls.Droid;
 using Xamarin.Forms.Platform.Android;
 
 namespace BrileBex.Droid
@@ -18,6 +19,7 @@ namespace BrileBex.Droid
             base.OnCreate(savedInstanceState);
 
             global::Xamarin.Forms.Forms.Init(this, savedInstanceState);
+            EMFControls.Init();
             LoadApplication(new App());
         }
 

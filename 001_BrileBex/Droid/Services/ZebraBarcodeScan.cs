@@ -3,6 +3,8 @@ using Android.Content;
 using Android.OS;
 using BrileBex.Common.Dependencies;
 using BrileBex.Droid.Services;
+using Cylavia.CC.EMF.Framework.Common;
+using Cylavia.CC.EMF.Framework.CustomControls.Droid.Plugin;
 using Xamarin.Forms;
 
 [assembly: Dependency(typeof(ZebraBarcodeScan))]
@@ -10,17 +12,12 @@ namespace BrileBex.Droid.Services
 {
     /// <summary>
     /// The Zebra scanner through DataWedge: a profile for this app sends each barcode as a broadcast,
-    /// the soft trigger starts and stops the scanner, and a receiver hands the barcode to the page as
-    /// its "ScanBarcode" message.
+    /// and the framework's DataWedge receiver pulls the soft trigger and hands the next barcode to the
+    /// page as its "ScanBarcode" message.
     /// </summary>
     public class ZebraBarcodeScan : IZebraBarcodeScan
     {
         private const string DataWedgeAction = "com.symbol.datawedge.api.ACTION";
-        private const string SoftScanTrigger = "com.symbol.datawedge.api.SOFT_SCAN_TRIGGER";
-        public const string ScanAction = "com.brilebex.droid.SCAN";
-
-        private BroadcastReceiver receiver;
-        private Context receiverContext;
 
         public Task StartBarcodeScan()
         {
@@ -29,37 +26,28 @@ namespace BrileBex.Droid.Services
             command.PutExtra("com.symbol.datawedge.api.SET_CONFIG", Profile(context));
             context.SendBroadcast(command);
 
-            if (receiverContext != context)
-            {
-                receiver = new ScanReceiver();
-                context.RegisterReceiver(receiver, new IntentFilter(ScanAction));
-                receiverContext = context;
-            }
-            context.SendBroadcast(new Intent(DataWedgeAction).PutExtra(SoftScanTrigger, "START_SCANNING"));
+            var scan = new TaskCompletionSource<BarcodeScanResult>();
+            scan.Task.ContinueWith(t => MessagingCenter.Send<Page, string>(Xamarin.Forms.Application.Current.MainPage, "ScanBarcode", t.Result.Data),
+                TaskContinuationOptions.OnlyOnRanToCompletion | TaskContinuationOptions.ExecuteSynchronously);
+            DataWedgeBroadcastReceiver.StartScanWithCompletion(context, scan);
             return Task.CompletedTask;
         }
 
         public Task StopBarcodeScan()
         {
-            var context = Android.App.Application.Context;
-            context.SendBroadcast(new Intent(DataWedgeAction).PutExtra(SoftScanTrigger, "STOP_SCANNING"));
-            if (receiverContext == context)
-            {
-                context.UnregisterReceiver(receiver);
-            }
-            receiver = null;
-            receiverContext = null;
+            DataWedgeBroadcastReceiver.StopScan(Android.App.Application.Context);
             return Task.CompletedTask;
         }
 
         /// <summary>
-        /// This app's DataWedge profile: barcodes go out as a broadcast (delivery 2) with ScanAction.
+        /// This app's DataWedge profile: barcodes go out as a broadcast (delivery 2) with the receiver's
+        /// scan action.
         /// </summary>
         private static Bundle Profile(Context context)
         {
             var intentOutput = new Bundle();
             intentOutput.PutString("intent_output_enabled", "true");
-            intentOutput.PutString("intent_action", ScanAction);
+            intentOutput.PutString("intent_action", DataWedgeBroadcastReceiver.ScanAction(context));
             intentOutput.PutString("intent_delivery", "2");
 
             var plugin = new Bundle();
@@ -78,15 +66,6 @@ namespace BrileBex.Droid.Services
             profile.PutBundle("PLUGIN_CONFIG", plugin);
             profile.PutParcelableArray("APP_LIST", new IParcelable[] { app });
             return profile;
-        }
-
-        private class ScanReceiver : BroadcastReceiver
-        {
-            public override void OnReceive(Context context, Intent intent)
-            {
-                var barcode = intent.GetStringExtra("com.symbol.datawedge.data_string");
-                MessagingCenter.Send<Page, string>(Xamarin.Forms.Application.Current.MainPage, "ScanBarcode", barcode);
-            }
         }
     }
 }

@@ -29,10 +29,12 @@ namespace Cylavia.CC.EMF.Framework.CustomControls.Droid.Plugin
         }
 
         private static DataWedgeBroadcastReceiver waiting;
+        private readonly Context registeredOn;
         private readonly TaskCompletionSource<BarcodeScanResult> completionSource;
 
-        public DataWedgeBroadcastReceiver(TaskCompletionSource<BarcodeScanResult> completionSource)
+        public DataWedgeBroadcastReceiver(Context registeredOn, TaskCompletionSource<BarcodeScanResult> completionSource)
         {
+            this.registeredOn = registeredOn;
             this.completionSource = completionSource;
         }
 
@@ -41,8 +43,8 @@ namespace Cylavia.CC.EMF.Framework.CustomControls.Droid.Plugin
         /// </summary>
         public static void StartScanWithCompletion(Context context, TaskCompletionSource<BarcodeScanResult> completionSource)
         {
-            StopListening(context);
-            waiting = new DataWedgeBroadcastReceiver(completionSource);
+            StopListening();
+            waiting = new DataWedgeBroadcastReceiver(context, completionSource);
             context.RegisterReceiver(waiting, new IntentFilter(ScanAction(context)));
             SendSoftScanTrigger(context, "START_SCANNING");
         }
@@ -53,17 +55,17 @@ namespace Cylavia.CC.EMF.Framework.CustomControls.Droid.Plugin
         public static void StopScan(Context context)
         {
             SendSoftScanTrigger(context, "STOP_SCANNING");
-            StopListening(context)?.completionSource.TrySetCanceled();
+            StopListening()?.completionSource.TrySetCanceled();
         }
 
-        private static DataWedgeBroadcastReceiver StopListening(Context context)
+        /// <summary>
+        /// Unregisters the receiver waiting for a scan, through the context it registered with.
+        /// </summary>
+        private static DataWedgeBroadcastReceiver StopListening()
         {
             var receiver = waiting;
             waiting = null;
-            if (receiver != null)
-            {
-                context.UnregisterReceiver(receiver);
-            }
+            receiver?.registeredOn.UnregisterReceiver(receiver);
             return receiver;
         }
 
@@ -80,7 +82,7 @@ namespace Cylavia.CC.EMF.Framework.CustomControls.Droid.Plugin
             BarcodeScannerPlugin.Current?.OnBarcodeScanned(data);
             if (waiting == this)
             {
-                StopListening(context);
+                StopListening();
                 completionSource.TrySetResult(new BarcodeScanResult
                 {
                     Data = data,

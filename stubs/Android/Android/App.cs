@@ -62,6 +62,8 @@ namespace Android.App
 
         public virtual void Finish()
         {
+            if (Phone.Current.FinishStartedActivity(this))
+                return;
             IsFinishing = true;
             Phone.Current.MoveToBackground();
         }

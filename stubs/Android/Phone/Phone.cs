@@ -170,7 +170,7 @@ namespace AndroidDevice
 
         internal Java.Lang.Object GetSystemService(string name)
         {
-            return name == Context.WifiService ? wifi : null;
+            return name == Context.WifiService ? wifi : GetOtherService(name);
         }
 
         internal string PushToken(string sender, string scope)
