@@ -91,7 +91,6 @@ namespace BrileBex.ViewModels
                 for(int i = 0; i < housekeeperJobs.Count; i++)
                 {
                     housekeeperJobs[i].SetBedTileColor();
-                    housekeeperJobs[i].CreateJobFromMobileJob();
                     var cleanImage = await DataService.GetCleanTypeImage(App.AccountModel, housekeeperJobs[i].CleanTypeCd);
                     var cleanImg = cleanImage;
                     if (cleanImg != null && cleanImg.Length > 0)
