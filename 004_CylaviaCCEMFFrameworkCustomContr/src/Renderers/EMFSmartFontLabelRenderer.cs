@@ -33,7 +33,8 @@ namespace Cylavia.CC.EMF.Framework.CustomControls.Droid.Renderers
         {
             base.OnElementPropertyChanged(sender, e);
             var view = this.Element as EMFSmartFontLabel;
-            // The size is only recalculated when the minimum font size or the text changes.
+            // The size is recalculated when the minimum font size or the text changes, and when the
+            // label gets a new size (OnSizeChanged).
             if (view != null && e.PropertyName == EMFSmartFontLabel
                 .MinimumFontSizeProperty.PropertyName)
             {
@@ -43,6 +44,13 @@ namespace Cylavia.CC.EMF.Framework.CustomControls.Droid.Renderers
             {
                 this.UpdateUi(view, Control);
             }
+        }
+
+        /// <summary>A label given its text before its layout is measured once it has its width.</summary>
+        protected override void OnSizeChanged(int w, int h, int oldw, int oldh)
+        {
+            base.OnSizeChanged(w, h, oldw, oldh);
+            this.UpdateUi((EMFSmartFontLabel)Element, Control);
         }
 
         private void UpdateUi(EMFSmartFontLabel view, TextView control)
@@ -55,7 +63,8 @@ namespace Cylavia.CC.EMF.Framework.CustomControls.Droid.Renderers
             if (control.Text.Length > view.CharacterLimit)
             {
                 control.Measure(width, height);
-                double maxWidth = view.Width;
+                // The label's own width in pixels, 0 until it is laid out.
+                double maxWidth = Width;
                 if (view.WidthPercentage > 0)
                 {
                     // WidthPercentage of the display width overrides the element width, e.g. 1080
@@ -63,7 +72,7 @@ namespace Cylavia.CC.EMF.Framework.CustomControls.Droid.Renderers
                     maxWidth = (Display.Width * view.WidthPercentage / 100);
                 }
 
-                while (control.MeasuredWidth > maxWidth)
+                while (maxWidth > 0 && control.MeasuredWidth > maxWidth)
                 {
                     // MinimumFontSize is the lower bound, and the loop stops there even if the
                     // text still does not fit.

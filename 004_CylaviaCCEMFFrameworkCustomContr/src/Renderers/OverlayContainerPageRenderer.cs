@@ -66,16 +66,7 @@ namespace Cylavia.CC.EMF.Framework.CustomControls.Droid.Renderers
             // and a showing overlay is animated back to the show position.
             if (slidingOverlay != null && verticalBoundsHelper != null) {
                 verticalBoundsHelper.UpdateLayoutSize(slidingOverlay);
-                Rect renderedRect;
-                if (basePage.OverlayShowing)
-                {
-                    renderedRect = verticalBoundsHelper.GetShowPosition();
-                    verticalBoundsHelper.LayoutShowStatus();
-                }
-                else {
-                    renderedRect = verticalBoundsHelper.GetHidePosition();
-                    verticalBoundsHelper.LayoutHideStatus();
-                }
+                Rect renderedRect = basePage.OverlayShowing ? verticalBoundsHelper.GetShowPosition() : verticalBoundsHelper.GetHidePosition();
 
                 ((VisualElement)slidingOverlay).Layout(new Rectangle(renderedRect.Left / displayMetrics.Density, renderedRect.Top / displayMetrics.Density,
                     (renderedRect.Right - renderedRect.Left) / displayMetrics.Density, (renderedRect.Bottom - renderedRect.Top) / displayMetrics.Density));
@@ -83,6 +74,14 @@ namespace Cylavia.CC.EMF.Framework.CustomControls.Droid.Renderers
                 if (slidingOverlayRenderer != null)
                 {
                     slidingOverlayRenderer.UpdateLayout();
+                }
+                // The bounds helper moves the view from its new top, so it runs after the layout.
+                if (basePage.OverlayShowing)
+                {
+                    verticalBoundsHelper.LayoutShowStatus();
+                }
+                else {
+                    verticalBoundsHelper.LayoutHideStatus();
                 }
                 if (basePage.OverlayShowing) {
                     basePage.ShowMenuAction();

@@ -46,10 +46,10 @@ namespace Cylavia.CC.EMF.Framework.CustomControls.Droid.Renderers
             // the border inside the view; e.g. thickness 2 at density 2 gives a 4 px stroke and a
             // 2 px inset.
             float halfBorder = roundedBox.BorderThickness * density / 2f;
-            int left = (int)(Left + halfBorder);
-            int right = (int)(Right - halfBorder - 1);
-            int top = (int)(Top + halfBorder);
-            int bottom = (int)(Bottom - halfBorder - 1);
+            int left = (int)(halfBorder);
+            int right = (int)(Width - halfBorder - 1);
+            int top = (int)(halfBorder);
+            int bottom = (int)(Height - halfBorder - 1);
             Rect rect = new Rect(left, top, right, bottom);
             float cornerRadius = (float)roundedBox.CornerRadius;
             var fillPaint = new Paint

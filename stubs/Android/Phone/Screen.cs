@@ -173,7 +173,7 @@ namespace AndroidDevice
                 case BoxView _:
                     return;
                 case Grid grid:
-                    var rows = grid.Children.GroupBy(Grid.GetRow).OrderBy(g => g.Key);
+                    var rows = grid.Children.Where(v => !Collapsed(grid, v)).GroupBy(Grid.GetRow).OrderBy(g => g.Key);
                     foreach (var row in rows)
                         Inline(row.OrderBy(Grid.GetColumn), lines, tap, tapView, menu);
                     return;
@@ -286,6 +286,15 @@ namespace AndroidDevice
                 return name;
             Taps.Add(new Target(name, () => tap.SendTapped(tapView), tapView.IsEnabled));
             return "[link: " + name + "]";
+        }
+
+        /// <summary>A view whose grid rows or columns are all 0 high or wide: a phone gives it no room.</summary>
+        private static bool Collapsed(Grid grid, View view)
+        {
+            bool Zero(GridLength length) => length.IsAbsolute && length.Value <= 0;
+            int row = Grid.GetRow(view), column = Grid.GetColumn(view);
+            return Enumerable.Range(row, Grid.GetRowSpan(view)).All(r => r < grid.RowDefinitions.Count && Zero(grid.RowDefinitions[r].Height))
+                || Enumerable.Range(column, Grid.GetColumnSpan(view)).All(c => c < grid.ColumnDefinitions.Count && Zero(grid.ColumnDefinitions[c].Width));
         }
 
         private static string Shown(InputView input)

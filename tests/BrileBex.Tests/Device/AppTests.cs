@@ -253,6 +253,8 @@ namespace BrileBex.Tests.OnDevice
                 session.Send("type 1 On my way");
                 Assert.Contains("| Message Sent", session.Send("tap Send"));
                 session.Send("answer OK");
+                Assert.DoesNotContain("[button: Reply]", session.Send("row 3"));
+                session.Send("back");
                 session.Send("swipe 3 Delete");
                 Assert.DoesNotContain("Job Assigned", session.Send("answer Yes"));
                 session.Send("tap light_edit_trash");

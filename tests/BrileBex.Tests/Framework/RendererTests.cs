@@ -28,11 +28,14 @@ namespace BrileBex.Tests.Framework
             using var session = FrameworkPhone.Start();
             var box = new RoundedBox { BackgroundColor = Xamarin.Forms.Color.Red, BorderColor = "#0000FF", BorderThickness = 1, CornerRadius = 4 };
             var renderer = FrameworkPhone.Render(box, 20, 10);
+            // Away from its parent's corner (12 px right, 6 px down), it still draws in its own bounds.
+            FrameworkPhone.OnMain(() => { box.Layout(new Rectangle(4, 2, 20, 10)); renderer.UpdateLayout(); });
             var bitmap = Bitmap.CreateBitmap(60, 30, Bitmap.Config.Argb8888);
 
             renderer.View.Draw(new Canvas(bitmap));
 
             Assert.Equal(Android.Graphics.Color.ParseColor("#0000FF").ToArgb(), bitmap.GetPixel(30, 1));
+            Assert.Equal(Android.Graphics.Color.ParseColor("#0000FF").ToArgb(), bitmap.GetPixel(1, 15));
             Assert.Equal(Android.Graphics.Color.ParseColor("red").ToArgb(), bitmap.GetPixel(30, 15));
             Assert.Equal(0, bitmap.GetPixel(0, 0));
         }
@@ -41,14 +44,20 @@ namespace BrileBex.Tests.Framework
         public void SmartFontLabelShrinksItsFontUntilTheTextFitsAndAgainWhenTheTextChanges()
         {
             using var session = FrameworkPhone.Start();
-            var label = new EMFSmartFontLabel { Text = new string('x', 30), FontSize = 20, MinimumFontSize = 10, CharacterLimit = 10, WidthPercentage = 50 };
+            var label = new EMFSmartFontLabel { Text = new string('x', 38), FontSize = 20, MinimumFontSize = 6, CharacterLimit = 10 };
 
-            FrameworkPhone.Render(label, 200, 20);
-            // Half the 1080-pixel display is 540 pixels: 30 characters fit at 12 (30 x 12 x 3 / 2).
-            Assert.Equal(12, label.FontSize);
+            // Text set before the layout, as XAML sets it: the 300-unit label is 900 pixels, where
+            // 38 characters fit at 15 (38 x 15 x 3 / 2 = 855).
+            FrameworkPhone.Render(label, 300, 20);
+            Assert.Equal(15, label.FontSize);
 
-            FrameworkPhone.OnMain(() => label.Text = new string('x', 40));
-            Assert.Equal(10, label.FontSize);
+            // Half the 1080-pixel display is 540 pixels: 40 characters fit at 9.
+            FrameworkPhone.OnMain(() =>
+            {
+                label.WidthPercentage = 50;
+                label.Text = new string('x', 40);
+            });
+            Assert.Equal(9, label.FontSize);
         }
 
         [Fact]
@@ -228,16 +237,17 @@ namespace BrileBex.Tests.Framework
         {
             using var session = FrameworkPhone.Start();
             var page = new OverlayContainerPage { SlidingOverlay = new SlidingOverlayView { HeightRequest = 200, Content = new Xamarin.Forms.Label { Text = "Filters" } } };
-            FrameworkPhone.Render(page, 360, 640);
+            // A page under the status and action bars, shorter than the 1920-pixel display.
+            FrameworkPhone.Render(page, 360, 600);
             var overlay = FrameworkPhone.OnMain(() => Platform.GetRenderer(page.SlidingOverlay).View);
-            Assert.Equal(1920, overlay.GetY());
+            Assert.Equal(1800, overlay.GetY());
 
             FrameworkPhone.OnMain(() => page.ShowMenuAction());
-            Assert.Equal(new[] { 0f, 1320f }, new[] { overlay.GetX(), overlay.GetY() });
+            Assert.Equal(new[] { 0f, 1200f }, new[] { overlay.GetX(), overlay.GetY() });
             Assert.True(page.OverlayShowing);
 
             FrameworkPhone.OnMain(() => page.HideMenuAction());
-            Assert.Equal(1920, overlay.GetY());
+            Assert.Equal(1800, overlay.GetY());
             Assert.False(page.OverlayShowing);
         }
 
