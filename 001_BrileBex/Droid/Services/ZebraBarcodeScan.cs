@@ -17,12 +17,10 @@ namespace BrileBex.Droid.Services
     /// </summary>
     public class ZebraBarcodeScan : IZebraBarcodeScan
     {
-        private const string DataWedgeAction = "com.symbol.datawedge.api.ACTION";
-
         public Task StartBarcodeScan()
         {
             var context = Android.App.Application.Context;
-            var command = new Intent(DataWedgeAction);
+            var command = new Intent(DataWedgeBroadcastReceiver.ApiAction);
             command.PutExtra("com.symbol.datawedge.api.SET_CONFIG", Profile(context));
             context.SendBroadcast(command);
 
