@@ -1,4 +1,3 @@
-using System.IO;
 using System.Threading.Tasks;
 using BrileBex.Common.Interfaces;
 using BrileBex.Common.Models;
@@ -53,10 +52,7 @@ namespace BrileBex.ViewModels
             }
             if (IsUseIconEnabled)
             {
-                job.SetBedTileColor();
-                var cleanImage = await DataService.GetCleanTypeImage(App.AccountModel, job.CleanTypeCd);
-                if (cleanImage != null && cleanImage.Length > 0)
-                    job.TheCleanTypeImage = ImageSource.FromStream(() => new MemoryStream(cleanImage));
+                await ShowAsBedTile(job);
                 OnPropertyChanged(string.Empty);
             }
             return true;

@@ -90,12 +90,7 @@ namespace BrileBex.ViewModels
                 // primary account.
                 for(int i = 0; i < housekeeperJobs.Count; i++)
                 {
-                    housekeeperJobs[i].SetBedTileColor();
-                    var cleanImage = await DataService.GetCleanTypeImage(App.AccountModel, housekeeperJobs[i].CleanTypeCd);
-                    var cleanImg = cleanImage;
-                    if (cleanImg != null && cleanImg.Length > 0)
-                        housekeeperJobs[i].TheCleanTypeImage = ImageSource.FromStream(() => new System.IO.MemoryStream(cleanImg));
-                   
+                    await ShowAsBedTile(housekeeperJobs[i]);
                 }
 
             }

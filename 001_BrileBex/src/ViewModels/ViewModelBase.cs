@@ -1,6 +1,9 @@
 using System.ComponentModel;
+using System.IO;
+using System.Threading.Tasks;
 using BrileBex.Common.Interfaces;
 using BrileBex.Common.Models;
+using Xamarin.Forms;
 
 namespace BrileBex.ViewModels
 {
@@ -29,6 +32,18 @@ namespace BrileBex.ViewModels
         protected void OnPropertyChanged(string propertyName)
         {
             PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
+        }
+
+        /// <summary>
+        /// A bed turnover job as a bed tile: coloured by its state, with its clean type's image,
+        /// which is asked for under the primary account.
+        /// </summary>
+        protected async Task ShowAsBedTile(JobDto job)
+        {
+            job.SetBedTileColor();
+            var cleanImage = await DataService.GetCleanTypeImage(App.AccountModel, job.CleanTypeCd);
+            if (cleanImage != null && cleanImage.Length > 0)
+                job.TheCleanTypeImage = ImageSource.FromStream(() => new MemoryStream(cleanImage));
         }
 
         /// <summary>
