@@ -273,25 +273,11 @@ namespace AndroidDevice
         /// <summary>Runs action on the main thread and waits for it, then for the app to be idle.</summary>
         private void OnMain(Action action)
         {
-            using (var done = new ManualResetEventSlim())
+            OnMainResult(() =>
             {
-                Post(() =>
-                {
-                    try
-                    {
-                        action();
-                    }
-                    finally
-                    {
-                        done.Set();
-                    }
-                });
-                while (!done.Wait(50))
-                {
-                    if (crash != null || !mainThread.IsAlive)
-                        return;
-                }
-            }
+                action();
+                return 0;
+            });
             WaitIdle();
         }
 
@@ -596,10 +582,9 @@ namespace AndroidDevice
 
         #endregion
 
+        /// <summary>The screen after a command, which has already waited until the app is idle.</summary>
         private string Render(StringBuilder said)
         {
-            if (crash == null)
-                WaitIdle();
             var text = new StringBuilder(said.ToString());
             if (crash != null)
             {
