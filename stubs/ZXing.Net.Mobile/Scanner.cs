@@ -12,8 +12,6 @@ namespace ZXing.Mobile
     {
         public static event Action<LuminanceSource> FrameCaptured;
 
-        public static bool IsTorchOn { get; internal set; }
-
         public static void Capture(LuminanceSource frame)
         {
             FrameCaptured?.Invoke(frame);
@@ -67,9 +65,9 @@ namespace ZXing.Net.Mobile.Forms
 
         public bool IsTorchOn { get; set; }
 
+        /// <summary>The phone has no torch the device shows, so there is nothing to switch.</summary>
         public void ToggleTorch()
         {
-            Camera.IsTorchOn = !Camera.IsTorchOn;
         }
 
         protected override void OnAppearing()

@@ -38,16 +38,6 @@ namespace Android.App
 
         public bool IsFinishing { get; private set; }
 
-        public override Context ApplicationContext => Application.Context;
-
-        public void RunOnUiThread(Action action)
-        {
-            if (Thread.CurrentThread == Looper.MainLooper.Thread)
-                action();
-            else
-                new Handler(Looper.MainLooper).Post(action);
-        }
-
         /// <summary>Back on the task's root activity moves the task to the background, as Android 12 and later do.</summary>
         public virtual void OnBackPressed()
         {
@@ -62,9 +52,9 @@ namespace Android.App
 
         public virtual void Finish()
         {
+            IsFinishing = true;
             if (Phone.Current.FinishStartedActivity(this))
                 return;
-            IsFinishing = true;
             Phone.Current.MoveToBackground();
         }
 
@@ -118,8 +108,6 @@ namespace Android.App
         {
         }
 
-        public bool IsShowing { get; private set; }
-
         internal bool Cancelable { get; private set; } = true;
 
         public void SetCancelable(bool flag)
@@ -129,13 +117,11 @@ namespace Android.App
 
         public virtual void Show()
         {
-            IsShowing = true;
             Phone.Current.ShowDialog(this);
         }
 
         public virtual void Dismiss()
         {
-            IsShowing = false;
             Phone.Current.DismissDialog(this);
         }
 

@@ -13,8 +13,6 @@ namespace Android.Content
 
         public virtual string PackageName => Phone.Current.PackageName;
 
-        public virtual Context ApplicationContext => Android.App.Application.Context;
-
         public virtual Java.Lang.Object GetSystemService(string name)
         {
             return Phone.Current.GetSystemService(name);
@@ -45,7 +43,6 @@ namespace Android.Content
     public partial class Intent : Java.Lang.Object
     {
         public const string ActionMain = "android.intent.action.MAIN";
-        public const string CategoryLauncher = "android.intent.category.LAUNCHER";
 
         private readonly Bundle extras = new Bundle();
 
@@ -61,12 +58,6 @@ namespace Android.Content
         public string Action { get; set; }
 
         public Bundle Extras => extras;
-
-        public Intent SetAction(string action)
-        {
-            Action = action;
-            return this;
-        }
 
         public Intent PutExtra(string name, string value)
         {
@@ -94,10 +85,6 @@ namespace Android.Content
     public partial class IntentFilter : Java.Lang.Object
     {
         private readonly List<string> actions = new List<string>();
-
-        public IntentFilter()
-        {
-        }
 
         public IntentFilter(string action)
         {

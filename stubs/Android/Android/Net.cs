@@ -9,19 +9,16 @@ namespace Android.Net.Wifi
         public bool IsWifiEnabled => Phone.Current.WifiOn;
 
         /// <summary>The current connection; NetworkId is -1 while not connected.</summary>
-        public WifiInfo ConnectionInfo => new WifiInfo(Phone.Current.WifiOn ? 1 : -1, Phone.Current.WifiOn ? "\"Hospital\"" : "<unknown ssid>");
+        public WifiInfo ConnectionInfo => new WifiInfo(Phone.Current.WifiOn ? 1 : -1);
     }
 
     public partial class WifiInfo : Java.Lang.Object
     {
-        internal WifiInfo(int networkId, string ssid)
+        internal WifiInfo(int networkId)
         {
             NetworkId = networkId;
-            SSID = ssid;
         }
 
         public int NetworkId { get; }
-
-        public string SSID { get; }
     }
 }

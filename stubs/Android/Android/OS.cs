@@ -16,16 +16,6 @@ namespace Android.OS
     {
         private readonly Dictionary<string, object> values = new Dictionary<string, object>();
 
-        public ICollection<string> KeySet()
-        {
-            return values.Keys;
-        }
-
-        public bool ContainsKey(string key)
-        {
-            return values.ContainsKey(key);
-        }
-
         public void PutString(string key, string value)
         {
             values[key] = value;
@@ -82,24 +72,6 @@ namespace Android.OS
     {
         public static string Manufacturer { get; internal set; } = "Google";
 
-        public static string Model { get; internal set; } = "Pixel 4a";
-
-        public static string Brand => Manufacturer;
-
-        public static partial class VERSION
-        {
-            public static BuildVersionCodes SdkInt => BuildVersionCodes.Q;
-        }
-    }
-
-    public enum BuildVersionCodes
-    {
-        Lollipop = 21,
-        M = 23,
-        N = 24,
-        O = 26,
-        P = 28,
-        Q = 29,
     }
 
     public static partial class SystemClock
@@ -152,11 +124,6 @@ namespace Android.OS
                     return !running && !idleDue && (queue.Count == 0 || queue[0].Due > SystemClock.UptimeMillis());
                 }
             }
-        }
-
-        public static Looper MyLooper()
-        {
-            return current;
         }
 
         public static void Prepare()
@@ -264,11 +231,6 @@ namespace Android.OS
     /// <summary>Posts work to a looper's thread.</summary>
     public partial class Handler : Java.Lang.Object
     {
-        public Handler()
-            : this(Looper.MyLooper())
-        {
-        }
-
         public Handler(Looper looper)
         {
             Looper = looper ?? throw new InvalidOperationException("Can't create handler inside thread that has not called Looper.prepare()");

@@ -75,11 +75,6 @@ namespace Android.App
         }
 
         internal void PerformActivityResult(int requestCode, Result resultCode, Intent data) => OnActivityResult(requestCode, resultCode, data);
-
-        internal void MarkFinishing()
-        {
-            IsFinishing = true;
-        }
     }
 
     /// <summary>The bar over the activity: its backgrounds, home button and tabs.</summary>

@@ -200,7 +200,6 @@ namespace AndroidDevice
                     return false;
                 startedActivities.Remove(entry);
             }
-            finishing.MarkFinishing();
             finishing.PerformPause();
             finishing.PerformStop();
             if (entry.Caller != null)
@@ -286,8 +285,6 @@ namespace AndroidDevice
                 {
                     listening = null;
                     failures = 0;
-                    if (scan.Crypto?.Cipher != null)
-                        scan.Crypto.Cipher.Authenticated = true;
                     Answer(() => scan.Callback.OnAuthenticationSucceeded(new FingerprintManagerCompat.AuthenticationResult(scan.Crypto)));
                 }
                 else if (++failures >= 5)

@@ -5,7 +5,6 @@
 // radio, the fingerprint sensor and the key store are the phone's (AndroidDevice.Phone).
 using System;
 using System.Collections.Generic;
-using System.Security.Cryptography;
 using Android.Content;
 using AndroidDevice;
 
@@ -122,20 +121,16 @@ namespace Android.Security.Keystore
 
     public sealed partial class KeyGenParameterSpec : Java.Lang.Object, Java.Security.Spec.IAlgorithmParameterSpec
     {
-        private KeyGenParameterSpec(string keystoreAlias, bool userAuthenticationRequired)
+        private KeyGenParameterSpec(string keystoreAlias)
         {
             KeystoreAlias = keystoreAlias;
-            IsUserAuthenticationRequired = userAuthenticationRequired;
         }
 
         public string KeystoreAlias { get; }
 
-        public bool IsUserAuthenticationRequired { get; }
-
         public sealed partial class Builder : Java.Lang.Object
         {
             private readonly string alias;
-            private bool userAuthenticationRequired;
 
             public Builder(string keystoreAlias, KeyStorePurpose purposes)
             {
@@ -146,13 +141,9 @@ namespace Android.Security.Keystore
 
             public Builder SetEncryptionPaddings(params string[] paddings) => this;
 
-            public Builder SetUserAuthenticationRequired(bool required)
-            {
-                userAuthenticationRequired = required;
-                return this;
-            }
+            public Builder SetUserAuthenticationRequired(bool required) => this;
 
-            public KeyGenParameterSpec Build() => new KeyGenParameterSpec(alias, userAuthenticationRequired);
+            public KeyGenParameterSpec Build() => new KeyGenParameterSpec(alias);
         }
     }
 }
@@ -172,17 +163,10 @@ namespace Javax.Crypto
     {
     }
 
-    /// <summary>A random AES key.</summary>
+    /// <summary>An AES key.</summary>
     internal sealed class AesKey : ISecretKey
     {
-        internal AesKey(byte[] bytes)
-        {
-            Bytes = bytes;
-        }
-
         public string Algorithm => KeyProperties.KeyAlgorithmAes;
-
-        internal byte[] Bytes { get; }
     }
 
     /// <summary>Makes AES keys; with the "AndroidKeyStore" provider the key is kept under the spec's alias.</summary>
@@ -210,14 +194,14 @@ namespace Javax.Crypto
 
         public ISecretKey GenerateKey()
         {
-            var key = new AesKey(RandomNumberGenerator.GetBytes(32));
+            var key = new AesKey();
             if (keyStore && spec != null)
                 Phone.Current.Keys[spec.KeystoreAlias] = key;
             return key;
         }
     }
 
-    /// <summary>AES/CBC/PKCS7Padding on an AES key; a fingerprint scan unlocks it for the key's use.</summary>
+    /// <summary>AES/CBC/PKCS7Padding on an AES key: the cipher a fingerprint scan's crypto object carries.</summary>
     public partial class Cipher : Java.Lang.Object
     {
         private Cipher()
@@ -231,17 +215,10 @@ namespace Javax.Crypto
             return new Cipher();
         }
 
-        internal IKey Key { get; private set; }
-
-        internal CipherMode Mode { get; private set; }
-
-        /// <summary>True once a fingerprint scan has unlocked the cipher.</summary>
-        internal bool Authenticated { get; set; }
-
         public void Init(CipherMode opmode, IKey key)
         {
-            Key = key as AesKey ?? throw new Java.Lang.Throwable("java/security/InvalidKeyException", "not an AES key");
-            Mode = opmode;
+            if (!(key is AesKey))
+                throw new Java.Lang.Throwable("java/security/InvalidKeyException", "not an AES key");
         }
     }
 }

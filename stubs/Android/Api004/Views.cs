@@ -188,11 +188,7 @@ namespace Android.Views
         public ViewGroup.LayoutParams LayoutParameters
         {
             get { return layoutParameters; }
-            set
-            {
-                layoutParameters = value;
-                RequestLayout();
-            }
+            set { layoutParameters = value; }
         }
 
         public int Left { get; private set; }
@@ -229,16 +225,6 @@ namespace Android.Views
 
         public bool Clickable { get; set; }
 
-        public bool IsFocused { get; private set; }
-
-        public bool IsDirty { get; private set; } = true;
-
-        public bool WillNotDraw { get; private set; }
-
-        public bool IsLayoutRequested { get; private set; } = true;
-
-        public LayerType LayerType { get; private set; }
-
         public TextAlignment TextAlignment { get; set; }
 
         public TextDirection TextDirection { get; set; }
@@ -247,7 +233,8 @@ namespace Android.Views
 
         public event EventHandler<TouchEventArgs> Touch;
 
-        public event EventHandler<FocusChangeEventArgs> FocusChange;
+        /// <summary>Nothing on the phone moves the focus between native views, so this is never raised.</summary>
+        public event EventHandler<FocusChangeEventArgs> FocusChange { add { } remove { } }
 
         public float GetX() => Left + TranslationX;
 
@@ -280,23 +267,20 @@ namespace Android.Views
 
         public void SetLayerType(LayerType layerType, Paint paint)
         {
-            LayerType = layerType;
         }
 
+        /// <summary>Every view here is drawn when asked to (Draw), so there is nothing to mark.</summary>
         public void SetWillNotDraw(bool willNotDraw)
         {
-            WillNotDraw = willNotDraw;
         }
 
         public void Invalidate()
         {
-            IsDirty = true;
         }
 
+        /// <summary>Views are laid out when their renderers place them, so there is nothing to mark.</summary>
         public virtual void RequestLayout()
         {
-            IsLayoutRequested = true;
-            Parent?.RequestLayout();
         }
 
         /// <summary>The view's top-left corner on the screen: its own and its parents' positions.</summary>
@@ -327,18 +311,6 @@ namespace Android.Views
             if (Click == null)
                 return false;
             Click(this, EventArgs.Empty);
-            return true;
-        }
-
-        public bool RequestFocus()
-        {
-            if (!Focusable)
-                return false;
-            if (!IsFocused)
-            {
-                IsFocused = true;
-                FocusChange?.Invoke(this, new FocusChangeEventArgs(true));
-            }
             return true;
         }
 
@@ -410,7 +382,6 @@ namespace Android.Views
             if (r - l != oldWidth || b - t != oldHeight)
                 OnSizeChanged(r - l, b - t, oldWidth, oldHeight);
             OnLayout(changed, l, t, r, b);
-            IsLayoutRequested = false;
         }
 
         protected virtual void OnSizeChanged(int w, int h, int oldw, int oldh)
@@ -431,7 +402,6 @@ namespace Android.Views
             }
             OnDraw(canvas);
             DispatchDraw(canvas);
-            IsDirty = false;
         }
 
         protected virtual void OnDraw(Canvas canvas)
@@ -539,7 +509,6 @@ namespace Android.Views
             child.Parent?.RemoveView(child);
             children.Insert(index, child);
             child.Parent = this;
-            RequestLayout();
         }
 
         public void RemoveView(View child)

@@ -60,7 +60,6 @@ namespace Android.Widget
             set
             {
                 text = value ?? string.Empty;
-                RequestLayout();
             }
         }
 
@@ -99,7 +98,6 @@ namespace Android.Widget
         public void SetTextSize(ComplexUnitType unit, float size)
         {
             textSizePx = TypedValue.ApplyDimension(unit, size, Context.Resources.DisplayMetrics);
-            RequestLayout();
         }
 
         public void SetTextColor(Color color)

@@ -52,7 +52,6 @@ namespace AndroidDevice
         {
             this.app = app;
             Build.Manufacturer = options.Zebra ? "Zebra Technologies" : "Google";
-            Build.Model = options.Zebra ? "TC52" : "Pixel 4a";
             dataWedge = options.Zebra ? new DataWedge() : null;
             PackageName = ManifestPackage(app) ?? app.GetName().Name.ToLowerInvariant();
             InstalledPackages = options.Zebra ? new[] { PackageName, "com.symbol.datawedge", "com.motorolasolutions.emdk.datawedge" } : new[] { PackageName };

@@ -9,9 +9,6 @@ namespace Java.Lang
         public Throwable(string javaClassName, string message)
             : base(javaClassName.Replace('/', '.') + ": " + message)
         {
-            JavaClassName = javaClassName;
         }
-
-        public string JavaClassName { get; }
     }
 }
