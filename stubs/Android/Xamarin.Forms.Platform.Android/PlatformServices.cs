@@ -165,14 +165,16 @@ namespace Xamarin.Forms.Platform.Android
         }
     }
 
-    /// <summary>A 360 by 640 phone screen at three pixels a unit, held upright.</summary>
+    /// <summary>The phone's screen, by its display metrics, held upright.</summary>
     internal class AndroidDeviceInfo : DeviceInfo
     {
-        public override Size PixelScreenSize => new Size(1080, 1920);
+        private readonly global::Android.Util.DisplayMetrics metrics = AndroidDevice.Phone.Current.Resources.DisplayMetrics;
 
-        public override Size ScaledScreenSize => new Size(360, 640);
+        public override Size PixelScreenSize => new Size(metrics.WidthPixels, metrics.HeightPixels);
 
-        public override double ScalingFactor => 3;
+        public override Size ScaledScreenSize => new Size(metrics.WidthPixels / metrics.Density, metrics.HeightPixels / metrics.Density);
+
+        public override double ScalingFactor => metrics.Density;
     }
 
     /// <summary>The system text styles (Device.Styles) with Android's sizes.</summary>
