@@ -4,6 +4,7 @@
 // from Resources/ carried in the assemblies) and Android.Content.PM, with the members the framework
 // calls. Android.Resource holds the platform's own resource ids.
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -106,6 +107,8 @@ namespace Android.Content.Res
     /// </summary>
     public partial class Resources : Java.Lang.Object
     {
+        private static readonly ConcurrentDictionary<Assembly, List<Entry>> tables = new ConcurrentDictionary<Assembly, List<Entry>>();
+
         internal Resources(DisplayMetrics displayMetrics)
         {
             DisplayMetrics = displayMetrics;
@@ -140,28 +143,33 @@ namespace Android.Content.Res
             return entry.Assembly.GetManifestResourceStream(file);
         }
 
+        /// <summary>The entries of every loaded assembly; an assembly's Resource ids are constants, so each is read once.</summary>
         private static IEnumerable<Entry> Table()
         {
-            foreach (var assembly in AppDomain.CurrentDomain.GetAssemblies().Where(a => !a.IsDynamic))
+            return AppDomain.CurrentDomain.GetAssemblies().Where(a => !a.IsDynamic).SelectMany(a => tables.GetOrAdd(a, Entries));
+        }
+
+        private static List<Entry> Entries(Assembly assembly)
+        {
+            var entries = new List<Entry>();
+            Type[] types;
+            try
             {
-                Type[] types;
-                try
+                types = assembly.GetTypes();
+            }
+            catch (ReflectionTypeLoadException e)
+            {
+                types = e.Types.Where(t => t != null).ToArray();
+            }
+            foreach (var resource in types.Where(t => t.Name == "Resource" && !t.IsNested))
+            {
+                foreach (var nested in resource.GetNestedTypes())
                 {
-                    types = assembly.GetTypes();
-                }
-                catch (ReflectionTypeLoadException e)
-                {
-                    types = e.Types.Where(t => t != null).ToArray();
-                }
-                foreach (var resource in types.Where(t => t.Name == "Resource" && !t.IsNested))
-                {
-                    foreach (var nested in resource.GetNestedTypes())
-                    {
-                        foreach (var field in nested.GetFields(BindingFlags.Public | BindingFlags.Static).Where(f => f.FieldType == typeof(int)))
-                            yield return new Entry(assembly, nested.Name.ToLowerInvariant(), field.Name, (int)field.GetValue(null));
-                    }
+                    foreach (var field in nested.GetFields(BindingFlags.Public | BindingFlags.Static).Where(f => f.FieldType == typeof(int)))
+                        entries.Add(new Entry(assembly, nested.Name.ToLowerInvariant(), field.Name, (int)field.GetValue(null)));
                 }
             }
+            return entries;
         }
 
         private sealed class Entry

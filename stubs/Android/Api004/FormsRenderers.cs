@@ -7,7 +7,6 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
-using System.IO;
 using System.Linq;
 using Android.Content;
 using Android.Content.Res;
@@ -87,7 +86,7 @@ namespace Xamarin.Forms.Platform.Android
         /// <summary>The drawable of an image file name such as "photo.png" in the app's resources, or null.</summary>
         public static Drawable GetDrawable(this Resources resource, string name)
         {
-            int id = resource.GetIdentifier(Path.GetFileNameWithoutExtension(name).ToLowerInvariant(), "drawable", null);
+            int id = GetDrawableByName(name);
             return id == 0 ? null : resource.GetDrawable(id);
         }
     }

@@ -1,7 +1,5 @@
 // Stand-in for Xamarin.Forms.Platform.Android's Forms class: Forms.Init hands Xamarin.Forms the
 // phone's platform services (main thread, timers, sizes, ticker) and its device information.
-using System.Reflection;
-using System.Runtime.CompilerServices;
 using Android.Content;
 using Android.OS;
 using Xamarin.Forms.Internals;
@@ -11,22 +9,17 @@ namespace Xamarin.Forms
 {
     public static partial class Forms
     {
-        public static bool IsInitialized { get; private set; }
-
         /// <summary>The activity Forms was initialized with.</summary>
         public static Context Context { get; private set; }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static void Init(Context activity, Bundle bundle)
         {
             Context = activity;
-            ResourceManager.Init(Assembly.GetCallingAssembly());
             Device.PlatformServices = new AndroidPlatformServices();
             Device.Info = new AndroidDeviceInfo();
             Device.SetIdiom(TargetIdiom.Phone);
             DependencyService.Register<ISystemResourcesProvider, ResourcesProvider>();
             Registrar.RegisterAll(new[] { typeof(ExportRendererAttribute), typeof(ExportCellAttribute) });
-            IsInitialized = true;
         }
     }
 }
