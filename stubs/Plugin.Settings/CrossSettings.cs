@@ -1,6 +1,7 @@
 // Stand-in for the Xam.Plugins.Settings package (not served here): string values by key, kept in
 // a JSON file the way a phone keeps its app preferences. The file is CrossSettings.FilePath, or the
-// PLUGIN_SETTINGS_FILE environment variable, or settings.json in the user's local app data.
+// PLUGIN_SETTINGS_FILE environment variable, or brilebex/settings.json in the user's config folder
+// (~/.config, or XDG_CONFIG_HOME).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -29,7 +30,7 @@ namespace Plugin.Settings
             {
                 return filePath
                     ?? Environment.GetEnvironmentVariable("PLUGIN_SETTINGS_FILE")
-                    ?? Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create), "BrileBex", "settings.json");
+                    ?? Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData, Environment.SpecialFolderOption.Create), "brilebex", "settings.json");
             }
             set { filePath = value; }
         }
