@@ -2,7 +2,8 @@
 // activity starts; intents with components, data and more extras), Android.Content.Res (the app's
 // resources: display metrics, ids by name from the generated Resource classes, drawables and layouts
 // from Resources/ carried in the assemblies) and Android.Content.PM, with the members the framework
-// calls. Android.Resource holds the platform's own resource ids.
+// calls. Android.Resource holds the platform's own resource ids. Also the small types these use:
+// Android.Util.AndroidException, Android.Net.Uri, Java.IO.ISerializable and Java.Util.Locale.
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;

@@ -1,7 +1,7 @@
 // Stand-in for Mono.Android's Android.Views: views and view groups with measuring, layout, drawing,
-// touch, click and focus, the window's flags, menus, the layout inflater (it builds views from the
+// touch and click, the window's flags, menus, the layout inflater (it builds views from the
 // XML layouts in an assembly's Resources/layout) and the window manager's display, with the members
-// the framework's renderers and activities call.
+// the framework's renderers and activities call; and Android.Views.InputMethods' input method manager.
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,7 +1,8 @@
 // Stand-in for Mono.Android's Android.Widget: text views, buttons, images, the layouts (linear,
 // relative, frame, table, scroll), the list view with its array adapter, and the popup window and
 // popup menu, with the members the framework's renderers and activities call. Text is measured at
-// about half an em a character on one line.
+// about half an em a character on one line. Also Android.Text (input types, ellipsizing, key
+// listeners) and Android.Util's display metrics and dimension units.
 using System;
 using System.Collections;
 using System.Collections.Generic;
