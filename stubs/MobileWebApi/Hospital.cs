@@ -41,7 +41,9 @@ namespace MobileWebApi
         public bool IsCheckedIn { get; set; }
         public bool IsOnBreak { get; set; }
         public string DeviceId { get; set; }
-        public string PushNotificationToken { get; set; }
+
+        /// <summary>Checked in and not on a break: a worker who can take a job, check out or go on a break.</summary>
+        public bool Available => IsCheckedIn && !IsOnBreak;
     }
 
     public class CleanPriority
@@ -131,7 +133,6 @@ namespace MobileWebApi
         public string AccessToken { get; set; }
         public string RefreshToken { get; set; }
         public string Message { get; set; }
-        public string ExceptionMessage { get; set; }
     }
 
     public class ActionResult
@@ -176,12 +177,7 @@ namespace MobileWebApi
             foreach (var job in data.Jobs)
             {
                 job.JobAssignedDateTime += shift;
-                job.PriorityDescription = PriorityText(job.PriorityCd);
-                if (!job.IsTransport)
-                {
-                    job.BtoLocation = BedLocation(job.LocnNbr);
-                    job.CleanType = CleanTypeText(job.CleanTypeCd);
-                }
+                Describe(job);
             }
             foreach (var message in data.Messages)
             {
@@ -203,7 +199,7 @@ namespace MobileWebApi
 
         #region sign-in and tokens
 
-        public AuthResult SignIn(string credentials, string pushNotificationToken)
+        public AuthResult SignIn(string credentials)
         {
             lock (gate)
             {
@@ -215,7 +211,6 @@ namespace MobileWebApi
                 {
                     return new AuthResult { Message = "The user name or password is incorrect." };
                 }
-                person.PushNotificationToken = pushNotificationToken;
                 return Issue(new Session { Person = person });
             }
         }
@@ -314,7 +309,7 @@ namespace MobileWebApi
                     case "GetPersonStatus":
                         return StatusView(Actor(session, request.persNbr));
                     case "CheckIn":
-                        return CheckIn(session, Actor(session, request.persNbr), request.deviceId, request.pushNotificationToken);
+                        return CheckIn(session, Actor(session, request.persNbr), request.deviceId);
                     case "CheckOut":
                         return CheckOut(Actor(session, request.persNbr));
                     case "PutOnBreak":
@@ -326,7 +321,7 @@ namespace MobileWebApi
                         session.Ended = true;
                         return ActionResult.Ok();
                     case "UpdatePushTokenForSamlLogin":
-                        Actor(session, request.persNbr).PushNotificationToken = request.pushNotificationToken;
+                        Actor(session, request.persNbr);
                         return ActionResult.Ok();
                     case "GetJobs":
                         var worker = Actor(session, request.persNbr);
@@ -404,17 +399,17 @@ namespace MobileWebApi
                 p.HasCanUpdateCleanPriority,
                 p.IsCheckedIn,
                 p.IsOnBreak,
-                CanCheckOut = p.IsCheckedIn && !p.IsOnBreak,
-                CanGoOnBreak = p.IsCheckedIn && !p.IsOnBreak
+                CanCheckOut = p.Available,
+                CanGoOnBreak = p.Available
             };
         }
 
         private static object StatusView(Person p)
         {
-            return new { p.IsCheckedIn, p.IsOnBreak, CanCheckOut = p.IsCheckedIn && !p.IsOnBreak, CanGoOnBreak = p.IsCheckedIn && !p.IsOnBreak };
+            return new { p.IsCheckedIn, p.IsOnBreak, CanCheckOut = p.Available, CanGoOnBreak = p.Available };
         }
 
-        private ActionResult CheckIn(Session session, Person person, string deviceId, string pushNotificationToken)
+        private ActionResult CheckIn(Session session, Person person, string deviceId)
         {
             if (!person.HasCanCheckInAuthItem)
             {
@@ -436,7 +431,6 @@ namespace MobileWebApi
             person.IsCheckedIn = true;
             person.IsOnBreak = false;
             person.DeviceId = deviceId.Trim();
-            person.PushNotificationToken = pushNotificationToken;
             return ActionResult.Ok();
         }
 
@@ -674,7 +668,7 @@ namespace MobileWebApi
                 return ActionResult.Fail(location + " already has an open clean request.");
             }
             var housekeeper = data.Persons.Where(p => p.IsHouseKeeper)
-                .OrderByDescending(p => p.IsCheckedIn && !p.IsOnBreak)
+                .OrderByDescending(p => p.Available)
                 .ThenBy(p => data.Jobs.Count(j => j.PersNbr == p.PersNbr && j.IsOpen))
                 .ThenBy(p => p.PersNbr)
                 .FirstOrDefault();
@@ -691,13 +685,11 @@ namespace MobileWebApi
                 PersNbr = housekeeper.PersNbr,
                 WkflowStatCd = "ASGN",
                 PriorityCd = priorityCd,
-                PriorityDescription = PriorityText(priorityCd),
                 JobAssignedDateTime = Now,
                 LocnNbr = locnnbr,
-                BtoLocation = location,
-                CleanTypeCd = cleanTypeCd,
-                CleanType = CleanTypeText(cleanTypeCd)
+                CleanTypeCd = cleanTypeCd
             };
+            Describe(job);
             data.Jobs.Add(job);
             AddMessage(housekeeper.PersNbr, 0, "Patient Flow", "Bed Clean Requested", location + ": " + job.CleanType + ", " + job.PriorityDescription + ".");
             return ActionResult.Ok();
@@ -712,10 +704,20 @@ namespace MobileWebApi
                 return false;
             }
             job.CleanTypeCd = cleanTypeCd;
-            job.CleanType = CleanTypeText(cleanTypeCd);
             job.PriorityCd = priorityCd;
-            job.PriorityDescription = PriorityText(priorityCd);
+            Describe(job);
             return true;
+        }
+
+        /// <summary>The job's texts from its codes: the priority, and a clean job's bed and clean type.</summary>
+        private void Describe(Job job)
+        {
+            job.PriorityDescription = PriorityText(job.PriorityCd);
+            if (!job.IsTransport)
+            {
+                job.BtoLocation = BedLocation(job.LocnNbr);
+                job.CleanType = CleanTypeText(job.CleanTypeCd);
+            }
         }
 
         private Job OpenBtoJob(long locnnbr) => data.Jobs.FirstOrDefault(j => !j.IsTransport && j.IsOpen && j.LocnNbr == locnnbr);

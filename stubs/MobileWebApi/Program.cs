@@ -38,15 +38,14 @@ namespace MobileWebApi
             var hospital = new Hospital(JsonSerializer.Deserialize<HospitalData>(File.ReadAllText(dataFile), Json), clock ?? TimeProvider.System);
             var app = builder.Build();
 
-            // Sign-in (Basic user:password, body {pushNotificationToken}) or token refresh (Bearer,
-            // body {persNbr, refreshToken}). A refused sign-in still answers an AuthModel, with Message.
+            // Sign-in (Basic user:password; the body's push token is not kept, as nothing here pushes)
+            // or token refresh (Bearer, body {persNbr, refreshToken}). A refused sign-in still answers an AuthModel, with Message.
             app.MapPost("/", async (HttpRequest request) =>
             {
                 var header = request.Headers.Authorization.ToString();
                 if (header.StartsWith("Basic ", StringComparison.OrdinalIgnoreCase))
                 {
-                    var body = await Read<UserInfo>(request);
-                    var auth = hospital.SignIn(DecodeBasic(header.Substring(6)), body?.pushNotificationToken);
+                    var auth = hospital.SignIn(DecodeBasic(header.Substring(6)));
                     return Results.Json(auth, Json, statusCode: auth.Message == null ? 200 : 400);
                 }
                 if (header.StartsWith("Bearer ", StringComparison.OrdinalIgnoreCase))
@@ -131,11 +130,6 @@ namespace MobileWebApi
 
     #region request bodies (the names DataService sends)
 
-    public class UserInfo
-    {
-        public string pushNotificationToken { get; set; }
-    }
-
     public class RefreshData
     {
         public long persNbr { get; set; }
@@ -149,7 +143,6 @@ namespace MobileWebApi
         public long wkflowNbr { get; set; }
         public long locnnbr { get; set; }
         public string deviceId { get; set; }
-        public string pushNotificationToken { get; set; }
         public string requestType { get; set; }
         public string newState { get; set; }
         public string requestPriority { get; set; }
