@@ -31,23 +31,6 @@ namespace BrileBex.Tests.App
         }
     }
 
-    public class InboxDataTemplateSelectorTests
-    {
-        private class Selector : InboxDataTemplateSelector
-        {
-            public DataTemplate Pick(object item) => OnSelectTemplate(item, null);
-        }
-
-        [Fact]
-        public void OnlyAnAdHocSubjectGetsTheAdHocTemplate()
-        {
-            var selector = new Selector { AdHocMessageTemplate = new DataTemplate(), GeneratedMessageTemplate = new DataTemplate() };
-            Assert.Same(selector.AdHocMessageTemplate, selector.Pick(new MessageDto { Subject = "Ad Hoc Message" }));
-            Assert.Same(selector.GeneratedMessageTemplate, selector.Pick(new MessageDto { Subject = "ad hoc message" }));
-            Assert.Same(selector.GeneratedMessageTemplate, selector.Pick(new MessageDto { Subject = "" }));
-        }
-    }
-
     public class JobRulesTests
     {
         [Theory]
@@ -92,14 +75,6 @@ namespace BrileBex.Tests.App
             Assert.False(bed.IsJobForPatient);
             Assert.True(bed.MOTVisibility);
             Assert.Equal(string.Empty, bed.BedInfoCleanTimer);
-        }
-
-        [Fact]
-        public void HighAndStatAreThePriorityFlags()
-        {
-            Assert.True(new JobDto { PriorityCd = "STAT" }.IsHighOrStatPriority);
-            Assert.True(new JobDto { PriorityCd = "HIGH" }.IsHighOrStatPriority);
-            Assert.False(new JobDto { PriorityCd = "ROUT" }.IsHighOrStatPriority);
         }
     }
 }

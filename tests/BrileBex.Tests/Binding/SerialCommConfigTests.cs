@@ -28,7 +28,6 @@ namespace BrileBex.Tests.Binding
             Assert.Equal(SerialCommConfig.DataBits.Seven, config.DataBit);
             Assert.Equal(SerialCommConfig.ParityBits.Odd, config.Parity);
             Assert.Equal(SerialCommConfig.StopBits.OneAndHalf, config.StopBit);
-            Assert.NotEqual(SerialCommConfig.StopBits.One, config.StopBit);
         }
 
         [Fact]

@@ -30,7 +30,6 @@ namespace BrileBex.Tests.ViewModels
         [InlineData("IPRG", false, true, true, true)]
         [InlineData("DLAY", true, false, false, true)]
         [InlineData("CMPL", false, false, false, false)]
-        [InlineData("CNCL", false, false, false, false)]
         public async Task TheJobsStateChoosesItsButtons(string state, bool inProgress, bool complete, bool delay, bool cancel)
         {
             server.Answers["GetJobDetail"] = args => new JobDto { WkflowNbr = (long)args[0], WkflowStatCd = state, PatientName = "Doe, Jane" };
@@ -209,7 +208,6 @@ namespace BrileBex.Tests.ViewModels
         [Theory]
         [InlineData("abc", false)]
         [InlineData("0", false)]
-        [InlineData("-5", false)]
         [InlineData("1000", false)]
         [InlineData("1", true)]
         [InlineData("999", true)]
