@@ -5,6 +5,7 @@ using Android.App;
 using Android.Content;
 using Android.Views;
 using AndroidDevice;
+using BrileBex.Tests.OnDevice;
 using Cylavia.CC.EMF.Framework.Common;
 using Cylavia.CC.EMF.Framework.CustomControls.DependencyServices;
 using Cylavia.CC.EMF.Framework.CustomControls.Droid.Activties;
@@ -21,7 +22,7 @@ namespace BrileBex.Tests.Framework
         [Fact]
         public void FingerprintScanIsAvailableOnlyWithASensorALockScreenAndAnEnrolledFinger()
         {
-            using var session = FrameworkPhone.Start();
+            using var session = new Session();
             var phone = session.Phone;
             var scanner = DependencyService.Get<IFingerprintScan>();
             var reasons = new List<string>();
@@ -49,7 +50,7 @@ namespace BrileBex.Tests.Framework
         [Fact]
         public void FingerprintScanMovesThroughItsStatesAndCallsTheHandlers()
         {
-            using var session = FrameworkPhone.Start();
+            using var session = new Session();
             var phone = session.Phone;
             var scanner = DependencyService.Get<IFingerprintScan>();
             var states = new List<ScanningState>();
@@ -70,7 +71,7 @@ namespace BrileBex.Tests.Framework
         [Fact]
         public void SpeechToTextGivesWhatTheMicrophoneHeardThroughItsActivity()
         {
-            using var session = FrameworkPhone.Start();
+            using var session = new Session();
             var phone = session.Phone;
             var speech = DependencyService.Get<ISpeechInterpreter>();
             var results = new List<SpeechToTextResponse>();
@@ -91,7 +92,7 @@ namespace BrileBex.Tests.Framework
         [Fact]
         public void ListActivityBroadcastsTheChosenItemAndCloses()
         {
-            using var session = FrameworkPhone.Start();
+            using var session = new Session();
             var phone = session.Phone;
             var chosen = new List<string>();
             var receiver = new Receiver(intent => chosen.Add(intent.GetStringExtra("SelectedItem")));
@@ -114,7 +115,7 @@ namespace BrileBex.Tests.Framework
         [Fact]
         public void ScreensOpenedWhileScreenshotsAreDisabledAreSecure()
         {
-            using var session = FrameworkPhone.Start();
+            using var session = new Session();
             var phone = session.Phone;
             var context = Android.App.Application.Context;
             var secure = new List<bool>();

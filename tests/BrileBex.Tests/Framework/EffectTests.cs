@@ -1,5 +1,6 @@
 using Android.Text;
 using Android.Widget;
+using BrileBex.Tests.OnDevice;
 using Cylavia.CC.EMF.Framework.Common.Enums;
 using Cylavia.CC.EMF.Framework.CustomControls.Effects;
 using Xamarin.Forms;
@@ -15,7 +16,7 @@ namespace BrileBex.Tests.Framework
         [Fact]
         public void AutocapitalizeEffectSetsTheEntrysCapitalization()
         {
-            using var session = FrameworkPhone.Start();
+            using var session = new Session();
             var words = new Entry();
             words.Effects.Add(new EMFEntryAutocapitalizeEffect());
             var characters = new Entry();
@@ -32,7 +33,7 @@ namespace BrileBex.Tests.Framework
         [Fact]
         public void AutocorrectEffectTurnsSuggestionsOffWhenAutocorrectIsOff()
         {
-            using var session = FrameworkPhone.Start();
+            using var session = new Session();
             var entry = new Entry();
             entry.Effects.Add(new EMFEntryAutocorrectEffect { IsAutocorrect = false });
 
@@ -44,7 +45,7 @@ namespace BrileBex.Tests.Framework
         [Fact]
         public void InitMakesEachViewsStyleIdItsContentDescription()
         {
-            using var session = FrameworkPhone.Start();
+            using var session = new Session();
             var renderer = (LabelRenderer)FrameworkPhone.Render(new Label { Text = "Bed 4", StyleId = "BedLabel" }, 100, 20);
 
             Assert.Equal("BedLabel", renderer.Control.ContentDescription);

@@ -1,23 +1,17 @@
 using System;
 using AndroidDevice;
-using BrileBex.Tests.OnDevice;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 
 namespace BrileBex.Tests.Framework
 {
     /// <summary>
-    /// The framework's jobs on the phone as the program runs them: the head starts (Forms.Init,
-    /// EMFControls.Init), and the framework's renderers, effects and plugins are found through the
-    /// Registrar and DependencyService.
+    /// The framework's jobs on the phone as the program runs them, in a Session: the head starts
+    /// (Forms.Init, EMFControls.Init), and the framework's renderers, effects and plugins are found
+    /// through the Registrar and DependencyService.
     /// </summary>
     internal static class FrameworkPhone
     {
-        public static Session Start(bool zebra = false)
-        {
-            return new Session(zebra);
-        }
-
         public static T OnMain<T>(Func<T> read)
         {
             T result = default(T);

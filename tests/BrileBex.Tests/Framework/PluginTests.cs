@@ -5,6 +5,7 @@ using System.Threading.Tasks;
 using Android.App;
 using Android.Telephony;
 using BrileBex.Common.Dependencies;
+using BrileBex.Tests.OnDevice;
 using Cylavia.CC.EMF.Framework.Common;
 using Cylavia.CC.EMF.Framework.CustomControls.DependencyServices;
 using Xamarin.Forms;
@@ -22,7 +23,7 @@ namespace BrileBex.Tests.Framework
         [Fact]
         public async Task BarcodeScannerReadsTheZebraScannerThroughDataWedge()
         {
-            using var session = FrameworkPhone.Start(zebra: true);
+            using var session = new Session(zebra: true);
             var phone = session.Phone;
             // The app's Scan button sets up its DataWedge profile on a Zebra device.
             await DependencyService.Get<IZebraBarcodeScan>().StartBarcodeScan();
@@ -39,7 +40,7 @@ namespace BrileBex.Tests.Framework
         [Fact]
         public async Task BarcodeScannerReadsTheCameraOnAPhoneWithoutDataWedge()
         {
-            using var session = FrameworkPhone.Start();
+            using var session = new Session();
             var phone = session.Phone;
             var scan = DependencyService.Get<IBarcodeScanner>().Scan();
 
@@ -53,7 +54,7 @@ namespace BrileBex.Tests.Framework
         [Fact]
         public void NotifyPostsANotificationWithItsImage()
         {
-            using var session = FrameworkPhone.Start();
+            using var session = new Session();
             var phone = session.Phone;
 
             DependencyService.Get<INotify>().Push("Job 12", "Bed 4 is ready", new MemoryStream(Convert.FromBase64String(TwoPixelPng)));
@@ -68,7 +69,7 @@ namespace BrileBex.Tests.Framework
         [Fact]
         public void DialerCallsTheNumber()
         {
-            using var session = FrameworkPhone.Start();
+            using var session = new Session();
             var phone = session.Phone;
 
             Assert.True(DependencyService.Get<IEMFDialer>().DialPhone("5551234"));

@@ -5,6 +5,7 @@ using Android.Graphics;
 using Android.Views;
 using Android.Widget;
 using AndroidDevice;
+using BrileBex.Tests.OnDevice;
 using Cylavia.CC.EMF.Framework.CustomControls;
 using Cylavia.CC.EMF.Framework.CustomControls.Controls;
 using Cylavia.CC.EMF.Framework.CustomControls.DynamicCells;
@@ -25,7 +26,7 @@ namespace BrileBex.Tests.Framework
         [Fact]
         public void RoundedBoxIsDrawnFilledWithItsBorderInsideTheView()
         {
-            using var session = FrameworkPhone.Start();
+            using var session = new Session();
             var box = new RoundedBox { BackgroundColor = Xamarin.Forms.Color.Red, BorderColor = "#0000FF", BorderThickness = 1, CornerRadius = 4 };
             var renderer = FrameworkPhone.Render(box, 20, 10);
             // Away from its parent's corner (12 px right, 6 px down), it still draws in its own bounds.
@@ -43,7 +44,7 @@ namespace BrileBex.Tests.Framework
         [Fact]
         public void SmartFontLabelShrinksItsFontUntilTheTextFitsAndAgainWhenTheTextChanges()
         {
-            using var session = FrameworkPhone.Start();
+            using var session = new Session();
             var label = new EMFSmartFontLabel { Text = new string('x', 38), FontSize = 20, MinimumFontSize = 6, CharacterLimit = 10 };
 
             // Text set before the layout, as XAML sets it: the 300-unit label is 900 pixels, where
@@ -63,7 +64,7 @@ namespace BrileBex.Tests.Framework
         [Fact]
         public void PopoverButtonShowsItsContentUnderTheButtonWhenClickedAndHidesWhenToldTo()
         {
-            using var session = FrameworkPhone.Start();
+            using var session = new Session();
             var phone = session.Phone;
             var button = new EMFPopoverButtonControl { Text = "Info", ContentToDisplay = "Room 12, bed B", PopoverWidth = 300, PopoverHeight = 120 };
             var renderer = (ButtonRenderer)FrameworkPhone.Render(button, 100, 40);
@@ -87,7 +88,7 @@ namespace BrileBex.Tests.Framework
         [Fact]
         public void PopoverListShowsTheDetailsOfTheChosenItem()
         {
-            using var session = FrameworkPhone.Start();
+            using var session = new Session();
             var phone = session.Phone;
             var list = new EMFListView { ItemsSource = new[] { "Bed 1", "Bed 2" } };
             var control = new EMFPopoverListViewControl
@@ -112,7 +113,7 @@ namespace BrileBex.Tests.Framework
         [Fact]
         public void PatientBannerShowsEachChangedValueAndTheAllergyImageOnATablet()
         {
-            using var session = FrameworkPhone.Start();
+            using var session = new Session();
             var banner = new EMFPatientBannerExtended();
             FrameworkPhone.OnMain(() => Device.SetIdiom(TargetIdiom.Tablet));
             try
@@ -144,7 +145,7 @@ namespace BrileBex.Tests.Framework
         [Fact]
         public void SwipeCellOpensToOneButtonWhenDraggedAndRaisesLongPressWhenHeld()
         {
-            using var session = FrameworkPhone.Start();
+            using var session = new Session();
             var phone = session.Phone;
             var cell = new SwipeCell { HeaderText = "Bed 4", LeftButtonText = "Clean", RightButtonText = "Skip", ButtonWidth = 150 };
             var clicked = new List<string>();
@@ -180,7 +181,7 @@ namespace BrileBex.Tests.Framework
         [Fact]
         public void TabbedPageColoursTheTabBarAndStylesEachTab()
         {
-            using var session = FrameworkPhone.Start();
+            using var session = new Session();
             var page = new EMFTabbedPage { BackgroundColor = Xamarin.Forms.Color.Teal, TextColor = Xamarin.Forms.Color.Yellow, FontSize = 9 };
             page.Children.Add(new ContentPage { Title = "Jobs" });
             page.Children.Add(new ContentPage { Title = "Inbox" });
@@ -199,7 +200,7 @@ namespace BrileBex.Tests.Framework
         [Fact]
         public void TimePickerSetsTheTimeFromItsDialogAndShowsItInTheChosenForm()
         {
-            using var session = FrameworkPhone.Start();
+            using var session = new Session();
             var phone = session.Phone;
             var picker = new EMFTimePicker { NullableTime = new TimeSpan(14, 5, 0) };
             var renderer = (ViewRenderer<Xamarin.Forms.TimePicker, EditText>)FrameworkPhone.Render(picker, 200, 40);
@@ -217,7 +218,7 @@ namespace BrileBex.Tests.Framework
         [Fact]
         public void MultiSelectDropDownTakesEachPickOutOfTheMenuUntilItIsSentBack()
         {
-            using var session = FrameworkPhone.Start();
+            using var session = new Session();
             var phone = session.Phone;
             var dropDown = new EMFDropDownControlExtended { MenuItems = new[] { "Linen", "Mop", "Gloves" } };
             var renderer = (ImageRenderer)FrameworkPhone.Render(dropDown, 40, 40);
@@ -235,7 +236,7 @@ namespace BrileBex.Tests.Framework
         [Fact]
         public void SlidingOverlaySlidesUpOverItsPageAndBack()
         {
-            using var session = FrameworkPhone.Start();
+            using var session = new Session();
             var page = new OverlayContainerPage { SlidingOverlay = new SlidingOverlayView { HeightRequest = 200, Content = new Xamarin.Forms.Label { Text = "Filters" } } };
             // A page under the status and action bars, shorter than the 1920-pixel display.
             FrameworkPhone.Render(page, 360, 600);

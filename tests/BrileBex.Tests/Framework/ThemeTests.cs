@@ -1,4 +1,5 @@
 using System.Xml.Linq;
+using BrileBex.Tests.OnDevice;
 using Cylavia.CC.EMF.Framework.Common;
 using Cylavia.CC.EMF.Framework.CustomControls.DependencyServices;
 using Xamarin.Forms;
@@ -12,7 +13,7 @@ namespace BrileBex.Tests.Framework
         [Fact]
         public void ThemeAndConstantsLoadAndMissingOrBadValuesTakeTheDefaults()
         {
-            using var session = FrameworkPhone.Start();
+            using var session = new Session();
             var resources = DependencyService.Get<ISetResourceManager>();
 
             resources.SetResourceManagerTheme(XDocument.Parse(

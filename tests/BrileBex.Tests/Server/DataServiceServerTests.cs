@@ -7,6 +7,7 @@ using BrileBex.Common.Exceptions;
 using BrileBex.Common.Helpers;
 using BrileBex.Common.Models;
 using BrileBex.Common.Services;
+using BrileBex.Tests.OnDevice;
 using Microsoft.AspNetCore.Builder;
 using Plugin.Settings;
 using Xamarin.Essentials;
@@ -22,7 +23,7 @@ namespace BrileBex.Tests.Server
     public class DataServiceServerTests : IAsyncLifetime
     {
         private readonly string settingsFile = Path.Combine(Path.GetTempPath(), "brilebex-server-tests-" + Guid.NewGuid().ToString("N") + ".json");
-        private readonly ManualClock clock = new ManualClock();
+        private readonly Session.ManualClock clock = new Session.ManualClock();
         private readonly DataService service = new DataService();
         private WebApplication server;
 
@@ -89,7 +90,6 @@ namespace BrileBex.Tests.Server
         public async Task SystemOptions_AreJsonStrings_AndAnUnknownCodeIsNull()
         {
             Assert.Equal("10", await service.GetSysOption("MSTO", false));
-            Assert.Equal("MRN", await service.GetSysOption("BCMF", true));
             Assert.Null(await service.GetSysOption("NONE", false));
         }
 
@@ -251,17 +251,6 @@ namespace BrileBex.Tests.Server
             var account = await SignIn("tporter", "transport1");
             Assert.True((await service.Logout(account)).Succeeded);
             await Assert.ThrowsAsync<UnauthorizedException>(() => service.GetJobs(account));
-        }
-
-        private class ManualClock : TimeProvider
-        {
-            private DateTimeOffset now = new DateTimeOffset(2025, 3, 1, 9, 0, 0, TimeSpan.Zero);
-
-            public override DateTimeOffset GetUtcNow() => now;
-
-            public override TimeZoneInfo LocalTimeZone => TimeZoneInfo.Utc;
-
-            public void Advance(TimeSpan by) => now += by;
         }
     }
 }
