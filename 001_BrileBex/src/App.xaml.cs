@@ -174,7 +174,7 @@ namespace BrileBex
                 if (MainPage.Navigation.ModalStack.Count > 0) //v1.5.7-hi
                 {
                     var temp = MainPage.Navigation.ModalStack[0] as MasterDetailPage;
-                    var temp2 = temp.Detail; //v1.5.7-hi
+                    var temp2 = temp?.Detail; //v1.5.7-hi
 
                     while (MainPage.Navigation.ModalStack.Count > 0)
                     {

@@ -140,6 +140,11 @@ namespace BrileBex.Tests.OnDevice
                 session.SignIn("tporter", "transport1");
                 session.Send("answer No");
                 Assert.Contains("MRN:  1234567", session.Send("row 3"));
+                session.Send("tap Scan");
+                session.Send("home");
+                Assert.Contains("== Job Detail ==", session.Send("open"));
+                session.Send("back");
+                session.Send("row 3");
                 Assert.Contains("[button: Cancel Scan]", session.Send("tap Scan"));
                 Assert.Contains("T-24001  In Progress", session.Send("camera 1234567"));
                 Assert.Contains("[button: Complete]", session.Send("row 3"));
