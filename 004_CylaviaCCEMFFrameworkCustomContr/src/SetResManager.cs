@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using Xamarin.Forms;
 using Cylavia.CC.EMF.Framework.Common;
 using Cylavia.CC.EMF.Framework.CustomControls.DependencyServices;
@@ -311,9 +312,9 @@ namespace Cylavia.CC.EMF.Framework.CustomControls.Droid
         }
 
         /// <summary>
-        /// The border width and corner radius are parsed with float.Parse in the current culture. A
-        /// decimal such as "1.5" can therefore fail under a comma-decimal culture, and then all
-        /// four entry values, the colour and flag included, take their defaults.
+        /// The border width and corner radius are parsed with float.Parse in the invariant culture,
+        /// as the theme writes them ("1.5"). A value that fails to parse sends all four entry
+        /// values, the colour and flag included, to their defaults.
         /// </summary>
         private void SetEntryControl()
         {
@@ -322,8 +323,8 @@ namespace Cylavia.CC.EMF.Framework.CustomControls.Droid
                 // Stored as the raw string, not converted to bool. The default is the text "true".
                 ResourceManager.EmfGlobalEntryIsValid = setTheme.Element("EMF").Element("EMFGlobal").Element("EMFGlobal_Entry_IsValid").Value;
                 ResourceManager.EmfGlobalEntryValidationBorderColor = setTheme.Element("EMF").Element("EMFGlobal").Element("EMFGlobal_Entry_ValidationBorderColor").Value;
-                ResourceManager.EmfGlobalEntryValidationBorderWidth = float.Parse(setTheme.Element("EMF").Element("EMFGlobal").Element("EMFGlobal_Entry_ValidationBorderWidth").Value);
-                ResourceManager.EmfGlobalEntryValidationCornerRadius = float.Parse(setTheme.Element("EMF").Element("EMFGlobal").Element("EMFGlobal_Entry_ValidationCornerRadius").Value);
+                ResourceManager.EmfGlobalEntryValidationBorderWidth = float.Parse(setTheme.Element("EMF").Element("EMFGlobal").Element("EMFGlobal_Entry_ValidationBorderWidth").Value, CultureInfo.InvariantCulture);
+                ResourceManager.EmfGlobalEntryValidationCornerRadius = float.Parse(setTheme.Element("EMF").Element("EMFGlobal").Element("EMFGlobal_Entry_ValidationCornerRadius").Value, CultureInfo.InvariantCulture);
             }
             catch (Exception)
             {
@@ -385,8 +386,8 @@ namespace Cylavia.CC.EMF.Framework.CustomControls.Droid
         {
             try
             {
-                ResourceManager.EmfGlobalSegmentSegmentHeight = double.Parse(setTheme.Element("EMF").Element("EMFGlobal").Element("EMFGlobal_Segment_SegmentHeight").Value);
-                ResourceManager.EmfGlobalSegmentSegmentWidth = double.Parse(setTheme.Element("EMF").Element("EMFGlobal").Element("EMFGlobal_Segment_SegmentWidth").Value);
+                ResourceManager.EmfGlobalSegmentSegmentHeight = double.Parse(setTheme.Element("EMF").Element("EMFGlobal").Element("EMFGlobal_Segment_SegmentHeight").Value, CultureInfo.InvariantCulture);
+                ResourceManager.EmfGlobalSegmentSegmentWidth = double.Parse(setTheme.Element("EMF").Element("EMFGlobal").Element("EMFGlobal_Segment_SegmentWidth").Value, CultureInfo.InvariantCulture);
                 // ConvertFromInvariantString accepts the Forms colour formats, such as named
                 // colours and "#RRGGBB". The result is cast to Color before it is stored.
                 ResourceManager.EmfGlobalSegmentSelectedSegmentColor = (Color)colorTypeConverter.ConvertFromInvariantString(setTheme.Element("EMF").Element("EMFGlobal").Element("EMFGlobal_Segment_SelectedSegmentColor").Value);
@@ -427,10 +428,10 @@ namespace Cylavia.CC.EMF.Framework.CustomControls.Droid
             {
                 ResourceManager.EmfGlobalSegmentControlCollapseImage = "collapseview_50x50.png";
             }
-            // Parsed as a double in the current culture; a missing or unparsable value gives 35.
+            // Parsed as a double in the invariant culture; a missing or unparsable value gives 35.
             try
             {
-                ResourceManager.EmfGlobalSegmentControlExpandCollapseWidth = double.Parse(setTheme.Element("EMF").Element("EMFGlobal").Element("EMFGlobal_SegmentControl_ExpandCollapseWidth").Value);
+                ResourceManager.EmfGlobalSegmentControlExpandCollapseWidth = double.Parse(setTheme.Element("EMF").Element("EMFGlobal").Element("EMFGlobal_SegmentControl_ExpandCollapseWidth").Value, CultureInfo.InvariantCulture);
             }
             catch (Exception)
             {

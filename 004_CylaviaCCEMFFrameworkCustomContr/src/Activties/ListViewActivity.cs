@@ -85,8 +85,9 @@ namespace Cylavia.CC.EMF.Framework.CustomControls.Droid.Activties
             // this same array.
             SelectedItem = ListItems[e.Position];
             // Listeners must register for this exact action and read the "SelectedItem" extra; the
-            // broadcast is sent before the screen closes.
+            // broadcast goes only to this app's own receivers, and is sent before the screen closes.
             Intent filterIntent = new Intent("com.example.emf.droid.activities.listviewactivity.selecteditem");
+            filterIntent.SetPackage(PackageName);
             filterIntent.PutExtra("SelectedItem", SelectedItem);
             SendBroadcast(filterIntent);
             Finish();

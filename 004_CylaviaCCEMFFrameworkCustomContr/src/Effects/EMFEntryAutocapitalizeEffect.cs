@@ -27,15 +27,15 @@ namespace Cylavia.CC.EMF.Framework.CustomControls.Droid.Effects
 							control.SetAllCaps(false);
 							break;
 						case EMFEntryAutocapitalizeType.Sentences:
-							// Each case assigns the input type outright, so any flags already on
-							// the control are dropped.
-							control.InputType = Android.Text.InputTypes.TextFlagCapSentences;
+							// Each case assigns the input type outright, a text class with its caps
+							// flag, so any other flags already on the control are dropped.
+							control.InputType = Android.Text.InputTypes.ClassText | Android.Text.InputTypes.TextFlagCapSentences;
 							break;
 						case EMFEntryAutocapitalizeType.Words:
-							control.InputType = Android.Text.InputTypes.TextFlagCapWords;
+							control.InputType = Android.Text.InputTypes.ClassText | Android.Text.InputTypes.TextFlagCapWords;
 							break;
 						case EMFEntryAutocapitalizeType.AllCharacters:
-							control.InputType = Android.Text.InputTypes.TextFlagCapCharacters;
+							control.InputType = Android.Text.InputTypes.ClassText | Android.Text.InputTypes.TextFlagCapCharacters;
 							// The caps display is set only here and reset only by Default, so
 							// Sentences and Words keep whatever caps setting the view already had.
 							control.SetAllCaps(true);

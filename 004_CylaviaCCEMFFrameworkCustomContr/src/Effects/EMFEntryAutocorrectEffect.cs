@@ -22,9 +22,12 @@ namespace Cylavia.CC.EMF.Framework.CustomControls.Droid.Effects
                     if (!customEffect.IsAutocorrect)
                     {
                         // These flags are added to the existing input type, and the visible
-                        // password variation is included alongside the no-suggestions flag.
+                        // password variation is included alongside the no-suggestions flag where
+                        // the entry has no variation of its own (a password or an email keeps it).
+                        var variation = (control.InputType & Android.Text.InputTypes.MaskVariation) == 0
+                            ? Android.Text.InputTypes.TextVariationVisiblePassword : Android.Text.InputTypes.Null;
                         control.InputType = control.InputType | Android.Text.InputTypes.TextFlagNoSuggestions
-                            | Android.Text.InputTypes.TextVariationVisiblePassword;
+                            | variation;
                     }
                 }
             }

@@ -71,6 +71,7 @@ namespace Cylavia.CC.EMF.Framework.CustomControls.Droid.Renderers
                 }
                 innerControl.Renderer = this;
                 innerImage = this.Control;
+                innerImage.Click -= _innerImage_Click;
                 innerImage.Click += _innerImage_Click;
                 // itemCount starts at the full list size and counts how many items are still
                 // visible.
@@ -92,6 +93,7 @@ namespace Cylavia.CC.EMF.Framework.CustomControls.Droid.Renderers
 
         private void FillMenu(List<string> items)
         {
+            menu.Menu.Clear();
             foreach (var item in items)
             {
                 menu.Menu.Add(item);

@@ -29,9 +29,9 @@ namespace Cylavia.CC.EMF.Framework.CustomControls.Droid.Renderers
 			if (_popupWindow != null && _popupWindow.IsShowing)
 			{
 				Rect dimensions = GetViewBoundsOnScreen(this.Control);
-				// Left offset that centres the popover on the button, e.g. w 400 and popover width
-				// 200 give 100.
-				int popuWidth = w / 2 - _popupWindow.Width / 2;
+				// Left offset that centres the popover on the button, e.g. a button at 50 with w 400
+				// and popover width 200 gives 150.
+				int popuWidth = dimensions.Left + w / 2 - _popupWindow.Width / 2;
 				_popupWindow.Update(popuWidth, dimensions.Bottom, -1, -1);
 			}
 		}
@@ -39,9 +39,11 @@ namespace Cylavia.CC.EMF.Framework.CustomControls.Droid.Renderers
 		protected override void OnElementChanged(ElementChangedEventArgs<Xamarin.Forms.Button> e)
 		{
 			base.OnElementChanged(e);
+			if (e.OldElement != null)
+				e.OldElement.Clicked -= Element_Clicked;
 			_emfPopoverButtonControl = e.NewElement as EMFPopoverButtonControl;
 			// The handler is added to whichever element is current when the renderer gets a new
-			// element.
+			// element, and taken off the element it had before.
 			Element.Clicked += new EventHandler(Element_Clicked);
 		}
 
@@ -53,7 +55,7 @@ namespace Cylavia.CC.EMF.Framework.CustomControls.Droid.Renderers
 		private void DisplayPopup()
 		{
 			var dimensions = GetViewBoundsOnScreen(this.Control);
-			this.ShowPopup(dimensions.Bottom);
+			this.ShowPopup(dimensions.Left, dimensions.Bottom);
 		}
 
 		private void DismissPopup()
@@ -111,7 +113,7 @@ namespace Cylavia.CC.EMF.Framework.CustomControls.Droid.Renderers
 		/// Each call builds a new TextView and PopupWindow and replaces the stored ones, so
 		/// DismissPopup only reaches the latest popover.
 		/// </summary>
-		private void ShowPopup(int top)
+		private void ShowPopup(int left, int top)
 		{
 			_textView = new TextView(this.Context);
 			_textView.SetPadding(10, 10, 10, 10);
@@ -128,8 +130,9 @@ namespace Cylavia.CC.EMF.Framework.CustomControls.Droid.Renderers
 			// OutsideTouchable lets a touch outside the popover reach it, so it can close without
 			// an explicit call.
 			_popupWindow.OutsideTouchable = true;
-			int popuWidth = this.Width / 2 - _popupWindow.Width / 2;
-			_popupWindow.ShowAtLocation(_textView, GravityFlags.Left | GravityFlags.Top, popuWidth, top);
+			int popuWidth = left + this.Width / 2 - _popupWindow.Width / 2;
+			// The renderer, which is on screen, lends the popover its window.
+			_popupWindow.ShowAtLocation(this, GravityFlags.Left | GravityFlags.Top, popuWidth, top);
 		}
 
 		private Drawable GetShape()

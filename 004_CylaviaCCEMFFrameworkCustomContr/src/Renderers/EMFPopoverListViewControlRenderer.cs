@@ -24,6 +24,11 @@ namespace Cylavia.CC.EMF.Framework.CustomControls.Droid.Renderers
 		{
 			base.OnElementChanged(e);
 
+			if (e.OldElement?.InnerListView != null)
+			{
+				e.OldElement.InnerListView.ItemSelected -= ListItemSelected;
+			}
+
 			// The inner list view is required. A control without it throws straight away instead
 			// of failing later when an item is selected.
 			popoverListViewControl = e.NewElement;
@@ -61,8 +66,8 @@ namespace Cylavia.CC.EMF.Framework.CustomControls.Droid.Renderers
 			popupWindow.OutsideTouchable = true;
 			int topMargin = 0;
 			// Shown centred vertically on the screen. The view passed only supplies a window
-			// token.
-			popupWindow.ShowAtLocation(tableLayout, GravityFlags.CenterVertical, 0, topMargin);
+			// token, so it is this renderer, which is on screen, not the popup's own content.
+			popupWindow.ShowAtLocation(this, GravityFlags.CenterVertical, 0, topMargin);
 		}
 
 		/// <summary>

@@ -19,6 +19,8 @@ namespace Cylavia.CC.EMF.Framework.CustomControls.Droid.Renderers
         protected override void OnElementChanged(ElementChangedEventArgs<Label> e)
         {
             base.OnElementChanged(e);
+            if (e.NewElement == null)
+                return;
             var view = (EMFSmartFontLabel)Element;
 
             var textControl = this.Control;

@@ -89,11 +89,12 @@ namespace Cylavia.CC.EMF.Framework.CustomControls.Droid.Renderers
                         }
                     case "NullableTime":
                     {
-                        // An empty NullableTime only clears the text box and leaves Time as it
-                        // was.
+                        // A new time is shown and written to Time as a dialog choice would be. An
+                        // empty NullableTime only clears the text box and leaves Time as it was.
                         if (customTimePicker.NullableTime.HasValue)
                         {
-                            customTimePicker.Time = customTimePicker.NullableTime.Value;
+                            OnTimeSet(null, (int)customTimePicker.NullableTime.Value.Hours,
+                                (int)customTimePicker.NullableTime.Value.Minutes);
                         }
                         else
                         {

@@ -32,7 +32,9 @@ namespace Cylavia.CC.EMF.Framework.CustomControls.Droid.Renderers
         {
             base.OnElementPropertyChanged(sender, e);
 
-            if (e.PropertyName == RoundedBox.CornerRadiusProperty.PropertyName)
+            if (e.PropertyName == RoundedBox.CornerRadiusProperty.PropertyName
+                || e.PropertyName == RoundedBox.BorderColorProperty.PropertyName
+                || e.PropertyName == RoundedBox.BorderThicknessProperty.PropertyName)
             {
                 this.Invalidate();
             }

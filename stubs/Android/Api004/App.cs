@@ -44,6 +44,7 @@ namespace Android.App
         public void SetContentView(View view)
         {
             ContentView = view;
+            view.IsActivityContent = true;
             var metrics = Resources.DisplayMetrics;
             view.Measure(MeasureSpec.MakeMeasureSpec(metrics.WidthPixels, MeasureSpecMode.Exactly), MeasureSpec.MakeMeasureSpec(metrics.HeightPixels, MeasureSpecMode.Exactly));
             view.Layout(0, 0, metrics.WidthPixels, metrics.HeightPixels);

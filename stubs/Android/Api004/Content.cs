@@ -57,6 +57,15 @@ namespace Android.Content
 
         public Android.Net.Uri Data { get; private set; }
 
+        /// <summary>The only app whose receivers get the intent; null lets any app's receivers have it.</summary>
+        public string Package { get; private set; }
+
+        public Intent SetPackage(string packageName)
+        {
+            Package = packageName;
+            return this;
+        }
+
         public Intent SetData(Android.Net.Uri data)
         {
             Data = data;

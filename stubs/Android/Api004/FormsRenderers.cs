@@ -11,6 +11,7 @@ using System.Linq;
 using Android.Content;
 using Android.Content.Res;
 using Android.Graphics.Drawables;
+using Android.Text;
 using Android.Util;
 using Android.Views;
 using Android.Widget;
@@ -384,7 +385,7 @@ namespace Xamarin.Forms.Platform.Android
             if (e.NewElement == null)
                 return;
             if (Control == null)
-                SetNativeControl(new EditText(Context));
+                SetNativeControl(new EditText(Context) { InputType = Element.IsPassword ? InputTypes.ClassText | InputTypes.TextVariationPassword : InputTypes.ClassText });
             Control.Text = Element.Text;
         }
 

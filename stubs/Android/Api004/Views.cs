@@ -185,6 +185,23 @@ namespace Android.Views
 
         public ViewGroup Parent { get; internal set; }
 
+        /// <summary>
+        /// Whether the view is in a window: under an activity's content view, or under a Forms
+        /// renderer, whose page Forms shows in its activity. A popup's own content is in none.
+        /// </summary>
+        public bool IsAttachedToWindow
+        {
+            get
+            {
+                var root = this;
+                while (root.Parent != null)
+                    root = root.Parent;
+                return root.IsActivityContent || root is Xamarin.Forms.Platform.Android.IVisualElementRenderer;
+            }
+        }
+
+        internal bool IsActivityContent { get; set; }
+
         public ViewGroup.LayoutParams LayoutParameters
         {
             get { return layoutParameters; }
@@ -610,9 +627,20 @@ namespace Android.Views
 
         IMenuItem GetItem(int index);
 
+        void Clear();
+
         bool PerformIdentifierAction(int id, int flags);
 
         void Close();
+    }
+
+    /// <summary>A window shown with no window of the app's to go in.</summary>
+    public class WindowManagerBadTokenException : Android.Util.AndroidException
+    {
+        public WindowManagerBadTokenException(string message)
+            : base("android.view.WindowManager$BadTokenException", message)
+        {
+        }
     }
 
     /// <summary>A window's state the activity sets: its flags.</summary>

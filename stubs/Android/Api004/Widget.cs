@@ -421,9 +421,11 @@ namespace Android.Widget
             Background = background;
         }
 
-        /// <summary>Shows the window at (x, y) from the gravity's edges; parent only lends its window.</summary>
+        /// <summary>Shows the window at (x, y) from the gravity's edges; parent only lends its window, so it must be in one.</summary>
         public void ShowAtLocation(View parent, GravityFlags gravity, int x, int y)
         {
+            if (!parent.IsAttachedToWindow)
+                throw new WindowManagerBadTokenException("Unable to add window -- token null is not valid; is your activity running?");
             Gravity = gravity;
             Update(x, y, -1, -1);
             IsShowing = true;
@@ -516,6 +518,11 @@ namespace Android.Widget
 
             public IMenuItem GetItem(int index) => items[index];
 
+            public void Clear()
+            {
+                items.Clear();
+            }
+
             public bool PerformIdentifierAction(int id, int flags)
             {
                 var item = items.FirstOrDefault(i => i.ItemId == id && i.IsVisible);
@@ -580,6 +587,8 @@ namespace Android.Text
         TextFlagCapWords = 0x2000,
         TextFlagCapSentences = 0x4000,
         TextFlagNoSuggestions = 0x80000,
+        MaskVariation = 0xff0,
+        TextVariationPassword = 0x80,
         TextVariationVisiblePassword = 0x90,
     }
 

@@ -95,7 +95,8 @@ namespace BrileBex.Tests.Framework
             using var session = new Session();
             var phone = session.Phone;
             var chosen = new List<string>();
-            var receiver = new Receiver(intent => chosen.Add(intent.GetStringExtra("SelectedItem")));
+            // The choice goes to this app's own receivers only.
+            var receiver = new Receiver(intent => chosen.Add(intent.Package + ": " + intent.GetStringExtra("SelectedItem")));
             var context = Android.App.Application.Context;
             context.RegisterReceiver(receiver, new IntentFilter("com.example.emf.droid.activities.listviewactivity.selecteditem"));
             var intent = new Intent(context, typeof(ListViewActivity));
@@ -107,7 +108,7 @@ namespace BrileBex.Tests.Framework
 
             FrameworkPhone.OnMain(() => list.PerformItemClick(null, 1, 1));
 
-            Assert.Equal(new[] { "5 East" }, chosen);
+            Assert.Equal(new[] { context.PackageName + ": 5 East" }, chosen);
             Assert.True(activity.IsFinishing);
             Assert.NotSame(activity, phone.TopActivity);
         }

@@ -25,8 +25,8 @@ namespace BrileBex.Tests.Framework
             var wordsText = ((ViewRenderer<Entry, EditText>)FrameworkPhone.Render(words, 200, 40)).Control;
             var charactersText = ((ViewRenderer<Entry, EditText>)FrameworkPhone.Render(characters, 200, 40)).Control;
 
-            Assert.Equal(InputTypes.TextFlagCapWords, wordsText.InputType);
-            Assert.Equal(InputTypes.TextFlagCapCharacters, charactersText.InputType);
+            Assert.Equal(InputTypes.ClassText | InputTypes.TextFlagCapWords, wordsText.InputType);
+            Assert.Equal(InputTypes.ClassText | InputTypes.TextFlagCapCharacters, charactersText.InputType);
             Assert.True(charactersText.IsAllCaps);
         }
 
@@ -36,10 +36,15 @@ namespace BrileBex.Tests.Framework
             using var session = new Session();
             var entry = new Entry();
             entry.Effects.Add(new EMFEntryAutocorrectEffect { IsAutocorrect = false });
+            var password = new Entry { IsPassword = true };
+            password.Effects.Add(new EMFEntryAutocorrectEffect { IsAutocorrect = false });
 
             var text = ((ViewRenderer<Entry, EditText>)FrameworkPhone.Render(entry, 200, 40)).Control;
+            var passwordText = ((ViewRenderer<Entry, EditText>)FrameworkPhone.Render(password, 200, 40)).Control;
 
             Assert.Equal(InputTypes.ClassText | InputTypes.TextFlagNoSuggestions | InputTypes.TextVariationVisiblePassword, text.InputType);
+            // A password stays hidden.
+            Assert.Equal(InputTypes.ClassText | InputTypes.TextFlagNoSuggestions | InputTypes.TextVariationPassword, passwordText.InputType);
         }
 
         [Fact]

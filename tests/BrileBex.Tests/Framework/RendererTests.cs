@@ -49,7 +49,7 @@ namespace BrileBex.Tests.Framework
 
             // Text set before the layout, as XAML sets it: the 300-unit label is 900 pixels, where
             // 38 characters fit at 15 (38 x 15 x 3 / 2 = 855).
-            FrameworkPhone.Render(label, 300, 20);
+            var renderer = FrameworkPhone.Render(label, 300, 20);
             Assert.Equal(15, label.FontSize);
 
             // Half the 1080-pixel display is 540 pixels: 40 characters fit at 9.
@@ -59,6 +59,10 @@ namespace BrileBex.Tests.Framework
                 label.Text = new string('x', 40);
             });
             Assert.Equal(9, label.FontSize);
+
+            // A renderer let go of its label is left with no element.
+            FrameworkPhone.OnMain(() => renderer.SetElement(null));
+            Assert.Null(session.Phone.Crash);
         }
 
         [Fact]
@@ -68,12 +72,14 @@ namespace BrileBex.Tests.Framework
             var phone = session.Phone;
             var button = new EMFPopoverButtonControl { Text = "Info", ContentToDisplay = "Room 12, bed B", PopoverWidth = 300, PopoverHeight = 120 };
             var renderer = (ButtonRenderer)FrameworkPhone.Render(button, 100, 40);
+            // 50 units (150 px) from the screen's left edge: the 300 px popover is centred under the 300 px button.
+            FrameworkPhone.OnMain(() => { button.Layout(new Rectangle(50, 0, 100, 40)); renderer.UpdateLayout(); });
 
             FrameworkPhone.OnMain(() => renderer.Control.PerformClick());
 
             var popup = phone.Windows.OfType<PopupWindow>().Last();
             Assert.Equal("Room 12, bed B", ((TextView)popup.ContentView).Text);
-            Assert.Equal(new[] { 300, 120, 0, 120 }, new[] { popup.Width, popup.Height, popup.X, popup.Y });
+            Assert.Equal(new[] { 300, 120, 150, 120 }, new[] { popup.Width, popup.Height, popup.X, popup.Y });
             Assert.Equal(Android.Graphics.Color.ParseColor("#f3f3f3"), ((Android.Graphics.Drawables.ShapeDrawable)popup.Background).Paint.Color);
             FrameworkPhone.OnMain(() => popup.Dismiss());
 
@@ -213,6 +219,11 @@ namespace BrileBex.Tests.Framework
             Assert.Equal("09:30 AM", renderer.Control.Text);
             FrameworkPhone.OnMain(() => picker.Is24Hour = true);
             Assert.Equal("09:30", renderer.Control.Text);
+
+            // A time set by code or a binding shows too.
+            FrameworkPhone.OnMain(() => picker.NullableTime = new TimeSpan(16, 45, 0));
+            Assert.Equal(new TimeSpan(16, 45, 0), picker.Time);
+            Assert.Equal("16:45", renderer.Control.Text);
         }
 
         [Fact]

@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Xml.Linq;
 using BrileBex.Tests.OnDevice;
 using Cylavia.CC.EMF.Framework.Common;
@@ -36,6 +37,30 @@ namespace BrileBex.Tests.Framework
             Assert.Equal("#f3f3f3", ResourceManager.EmfPopoverListViewPopoverBackgroundColor);
             Assert.Equal("Patient Flow", ResourceManager.EmfLoginPageTitleLabel);
             Assert.Equal(" | ", ResourceManager.EmfPatientBannerLabelSeparatorTitle);
+        }
+
+        [Fact]
+        public void ADecimalInTheThemeKeepsItsValueOnAPhoneThatWritesDecimalsWithAComma()
+        {
+            using var session = new Session();
+            var resources = DependencyService.Get<ISetResourceManager>();
+            var culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                resources.SetResourceManagerTheme(XDocument.Parse(
+                    "<EMF><EMFGlobal><EMFGlobal_Entry_IsValid>true</EMFGlobal_Entry_IsValid>" +
+                    "<EMFGlobal_Entry_ValidationBorderColor>#00ff00</EMFGlobal_Entry_ValidationBorderColor>" +
+                    "<EMFGlobal_Entry_ValidationBorderWidth>1.5</EMFGlobal_Entry_ValidationBorderWidth>" +
+                    "<EMFGlobal_Entry_ValidationCornerRadius>2.5</EMFGlobal_Entry_ValidationCornerRadius></EMFGlobal></EMF>"));
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
+
+            Assert.Equal(new[] { 1.5f, 2.5f }, new[] { ResourceManager.EmfGlobalEntryValidationBorderWidth, ResourceManager.EmfGlobalEntryValidationCornerRadius });
+            Assert.Equal("#00ff00", ResourceManager.EmfGlobalEntryValidationBorderColor);
         }
     }
 }
