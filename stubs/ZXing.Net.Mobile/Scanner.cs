@@ -65,9 +65,10 @@ namespace ZXing.Net.Mobile.Forms
 
         public bool IsTorchOn { get; set; }
 
-        /// <summary>The phone has no torch the device shows, so there is nothing to switch.</summary>
+        /// <summary>Switches the torch over; IsTorchOn is its state.</summary>
         public void ToggleTorch()
         {
+            IsTorchOn = !IsTorchOn;
         }
 
         protected override void OnAppearing()

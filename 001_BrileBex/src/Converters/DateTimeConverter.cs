@@ -7,8 +7,8 @@ namespace BrileBex.Converters
     public class DateTimeConverter : IValueConverter
     {
         /// <summary>
-        /// Null passes through unchanged and unparseable text returns null. The format uses hh, a
-        /// 12-hour clock with no AM/PM marker, so 14:05 shows as 02:05.
+        /// Null passes through unchanged and unparseable text returns null. The format uses HH, a
+        /// 24-hour clock, so 14:05 shows as 14:05 and 02:05 as 02:05.
         /// </summary>
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
@@ -18,7 +18,7 @@ namespace BrileBex.Converters
             DateTime currentDate;
             if (DateTime.TryParse(value.ToString(), out currentDate))
             {
-                dateString = currentDate.ToString("dd-MMM-yyyy hh:mm");
+                dateString = currentDate.ToString("dd-MMM-yyyy HH:mm");
             }
             return dateString;
 

@@ -41,7 +41,7 @@ namespace BrileBex.ViewModels
             if (App.AccountModelMultiUser != null)
             {
                 // Both accounts' unread messages are summed, for example 3 primary plus 2
-                // multi-user gives 7... no, gives 5.
+                // multi-user gives 5.
                 int primary = App.messageCount;
 
                 int multi = await App.DataService.GetMessageCount(App.AccountModelMultiUser);
@@ -50,16 +50,16 @@ namespace BrileBex.ViewModels
             }
 
 
-            // This stays null when neither account is a housekeeper, and the loop below needs a
+            // This stays empty when neither account is a housekeeper, and the loop below needs a
             // list.
-            List<JobDto> housekeeperJobs = null;
+            List<JobDto> housekeeperJobs = new List<JobDto>();
 
             long persNbr = 0;
 
             if (App.AccountModel.IsHouseKeeper)
             {
                 var jobs = await DataService.GetJobs(App.AccountModel);
-                bool sortByPriority = await IsSortByPriority();
+                bool sortByPriority = await IsSortByPriority(App.AccountModel);
                 housekeeperJobs = SortJobs(jobs, sortByPriority);
                 
                 persNbr = App.AccountModel.PersNbr;
@@ -70,7 +70,7 @@ namespace BrileBex.ViewModels
                 if (App.AccountModelMultiUser.IsHouseKeeper)
                 {
                     var jobs = await DataService.GetJobs(App.AccountModelMultiUser);
-                    bool sortByPriority = await IsSortByPriority();
+                    bool sortByPriority = await IsSortByPriority(App.AccountModelMultiUser);
                     housekeeperJobs = SortJobs(jobs, sortByPriority);
 
                     persNbr = App.AccountModelMultiUser.PersNbr;
@@ -119,13 +119,14 @@ namespace BrileBex.ViewModels
 
                 App.messageCount = primary + multi;
             }
-            List<JobDto> obs = null;
+            // Empty when neither account is a transporter.
+            List<JobDto> obs = new List<JobDto>();
             long persNbr = 0;
 
             if (App.AccountModel.IsTransporter)
             {
                 var jobs = await DataService.GetJobs(App.AccountModel);
-                bool sortByPriority = await IsSortByPriority();
+                bool sortByPriority = await IsSortByPriority(App.AccountModel);
                 obs = SortJobs(jobs, sortByPriority);
                 persNbr = App.AccountModel.PersNbr;
             }
@@ -134,7 +135,7 @@ namespace BrileBex.ViewModels
                 if (App.AccountModelMultiUser.IsTransporter)
                 {
                     var jobs = await DataService.GetJobs(App.AccountModelMultiUser);
-                    bool sortByPriority = await IsSortByPriority();
+                    bool sortByPriority = await IsSortByPriority(App.AccountModelMultiUser);
                     obs = SortJobs(jobs, sortByPriority);
                     persNbr = App.AccountModelMultiUser.PersNbr;
                 }
@@ -184,12 +185,12 @@ namespace BrileBex.ViewModels
         }
 
         /// <summary>
-        /// Transporters read option TPSO and everyone else reads BTSO. Only the exact value "Y"
-        /// turns on priority sorting.
+        /// The account whose jobs are sorted decides: transporters read option TPSO and everyone
+        /// else reads BTSO. Only the exact value "Y" turns on priority sorting.
         /// </summary>
-        public async Task<bool> IsSortByPriority()
+        public async Task<bool> IsSortByPriority(AccountModel account)
         {
-            if (App.AccountModel.IsTransporter)
+            if (account.IsTransporter)
             {
                 var sortBasedOnSystemOption = await DataService.GetSysOption("TPSO", true);
                 if (sortBasedOnSystemOption == "Y")

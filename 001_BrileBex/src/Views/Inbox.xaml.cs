@@ -68,13 +68,9 @@ namespace BrileBex.Views
                         };
                         deleteAllMessagesItem.Clicked += DeleteAllMessages;
 
-                        // Takes the first four characters of the system version, so it must have
-                        // at least four. For example, "21.2.0" gives "21.2", which parses to
-                        // 21.2f. A shorter string throws, and a version like "9.10" parses to 9.1.
-                        // The parse uses the current culture, so a comma-decimal locale can read
-                        // "21.2" differently.
-                        var subStringVersion = Settings.SystemVersion.Substring(0, 4);
-                        float versionIdFloat = float.Parse(subStringVersion);
+                        // The system version read as a version, whatever the phone's number
+                        // format: "21.2.0" is 21.2.0, and "21.10.0" is later than it.
+                        var versionId = new Version(Settings.SystemVersion);
 
                         // The processing keys are matched as exact strings and must stay in sync
                         // with the event handlers below. An unknown key does nothing.
@@ -99,12 +95,12 @@ namespace BrileBex.Views
                             if(genMessageTotal == 0)
                             {
                                 No_Msg_Label.IsVisible = true;
-                                EnableIcon(false, deleteAllMessagesItem, versionIdFloat);
+                                EnableIcon(false, deleteAllMessagesItem, versionId);
                             }
                             else
                             {
                                 No_Msg_Label.IsVisible = false;
-                                EnableIcon(true, deleteAllMessagesItem, versionIdFloat);
+                                EnableIcon(true, deleteAllMessagesItem, versionId);
                             }
                         }
 
@@ -120,12 +116,12 @@ namespace BrileBex.Views
                             if(genMessageTotal == 0)
                             {
                                 No_Msg_Label.IsVisible = true;
-                                EnableIcon(false, deleteAllMessagesItem, versionIdFloat);
+                                EnableIcon(false, deleteAllMessagesItem, versionId);
                             }
                             else
                             {
                                 No_Msg_Label.IsVisible = false;
-                                EnableIcon(true, deleteAllMessagesItem, versionIdFloat);
+                                EnableIcon(true, deleteAllMessagesItem, versionId);
                             }
                             
                         }
@@ -154,12 +150,12 @@ namespace BrileBex.Views
                                 if(genMessageTotal == 0)
                                 {
                                     No_Msg_Label.IsVisible = true;
-                                    EnableIcon(false, deleteAllMessagesItem, versionIdFloat);
+                                    EnableIcon(false, deleteAllMessagesItem, versionId);
                                 }
                                 else
                                 {
                                     No_Msg_Label.IsVisible = false;
-                                    EnableIcon(true, deleteAllMessagesItem, versionIdFloat);
+                                    EnableIcon(true, deleteAllMessagesItem, versionId);
                                 }
 
                                 App.ActivityIndicator.Dismiss();
@@ -183,12 +179,12 @@ namespace BrileBex.Views
                                 if(genMessageTotal == 0)
                                 {
                                     No_Msg_Label.IsVisible = true;
-                                    EnableIcon(false, deleteAllMessagesItem, versionIdFloat);
+                                    EnableIcon(false, deleteAllMessagesItem, versionId);
                                 } 
                                 else
                                 {
                                     No_Msg_Label.IsVisible = false;
-                                    EnableIcon(true, deleteAllMessagesItem, versionIdFloat);
+                                    EnableIcon(true, deleteAllMessagesItem, versionId);
                                 }
                                 
 
@@ -298,12 +294,10 @@ namespace BrileBex.Views
         /// <param name="isEnabled"></param>
         /// <param name="item"></param>
         /// <param name="versionNbr"></param>
-        public void EnableIcon(bool isEnabled, ToolbarItem item, float versionNbr)
+        public void EnableIcon(bool isEnabled, ToolbarItem item, Version versionNbr)
         {
-            // This compares a float to the double 21.2. 21.2f widens to a double slightly below
-            // 21.2, so a parsed "21.2" fails the check and the icon stays untouched at exactly
-            // that version.
-            if(versionNbr >= 21.2)
+            // 21.2 itself and every later version, such as 21.10, show the icon.
+            if(versionNbr >= new Version(21, 2))
             {
                 if(isEnabled == true) 
                 {

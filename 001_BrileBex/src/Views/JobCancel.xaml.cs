@@ -44,12 +44,14 @@ namespace BrileBex.Views
                     {
                         if (processing == "OnAppearing")
                         {
-                            // Runs on every OnAppearing, so returning to this page appends the
-                            // reasons again; the index-to-reason mapping then holds only for the
-                            // first copy.
-                            foreach (ReasonDto reason in reasons)
+                            // Runs on every OnAppearing, so the reasons are added only while the
+                            // picker is empty; returning to this page keeps one item per reason.
+                            if (SelectReason.Items.Count == 0)
                             {
-                                SelectReason.Items.Add(reason.Descript);
+                                foreach (ReasonDto reason in reasons)
+                                {
+                                    SelectReason.Items.Add(reason.Descript);
+                                }
                             }
                         }
                         else if (processing == "Save")
@@ -67,6 +69,7 @@ namespace BrileBex.Views
                                 // SelectedIndex maps directly to the matching reason code; adding
                                 // items in another order or twice would send the wrong code.
                                 var result = await jobCancelViewModel.UpdateJobStatusWithCancel(wkFlowNbr, reasons[SelectReason.SelectedIndex].WkflowStatReasCd);
+                                App.ActivityIndicator.Dismiss();
                                 if (!result.Succeeded)
                                 {
                                     if (result.PrevWkflowStatCd == "CMPL")

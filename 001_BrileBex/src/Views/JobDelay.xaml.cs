@@ -54,11 +54,14 @@ namespace BrileBex.Views
                     // does nothing beyond the connectivity check.
                     if (processing == "OnAppearing")
                     {
-                        // Items are appended on every OnAppearing, so returning to this page
-                        // without rebuilding it would list each reason again.
-                        foreach (ReasonItem reason in reasons)
+                        // OnAppearing runs on every return to this page, so the reasons are added
+                        // only while the picker is empty, once each.
+                        if (SelectReason.Items.Count == 0)
                         {
-                            SelectReason.Items.Add(reason.Text);
+                            foreach (ReasonItem reason in reasons)
+                            {
+                                SelectReason.Items.Add(reason.Text);
+                            }
                         }
 
                     }
@@ -82,6 +85,7 @@ namespace BrileBex.Views
                                 // reason value.
                                 var result = await jobDelayViewModel.UpdateJobStatusWithDelay(wkFlowNbr,
                                     reasons[SelectReason.SelectedIndex].Value, DurationEntry.Text, StayWithJobSwitch.IsToggled);
+                                App.ActivityIndicator.Dismiss();
                                 if (!result.Succeeded)
                                 {
                                     

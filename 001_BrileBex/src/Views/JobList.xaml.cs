@@ -799,6 +799,7 @@ namespace BrileBex.Views
                         {
                             this.Title = "Transport Jobs";
 
+                            this.TransportList.IsVisible = true;
                             this.BTOList.IsVisible = false;
                             this.BTOListIconView.IsVisible = false;
 

@@ -307,7 +307,7 @@ namespace BrileBex.Views
                 loginViewModel.Password = null;
                 LoginControl.Password = null;
                 LoginControl.PasswordControl.Text = string.Empty;
-                LoginControl.LoginButtonControl.IsEnabled = true;
+                EnableLoginButton();
             }
         }
 

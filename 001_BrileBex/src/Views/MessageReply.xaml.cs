@@ -53,7 +53,7 @@ namespace BrileBex.Views {
                                     // The inbox replaces the detail page before the success alert,
                                     // so the alert appears over the inbox rather than this screen.
                                     App.home.Detail = new NavigationPage(new Inbox());
-                                    await DisplayAlert("Success", "Message Sent", "OK");
+                                    await App.home.Detail.DisplayAlert("Success", "Message Sent", "OK");
                                 }else {
                                     await DisplayAlert("Error", result.Error, "OK");
                                 }

@@ -31,7 +31,7 @@ namespace BrileBex.Views
             Select_Unit.Unfocused += Select_Unit_OnUnfocused;
 
             // Focused forces index 0 on iOS only, so that a value is actually chosen when the user
-            // opens a picker and closes it without scrolling.
+            // opens an empty picker and closes it without scrolling; a choice already made stays.
             if (Device.RuntimePlatform == Device.iOS)
             {
                 Select_Clean_Priority.Focused += Select_Clean_Priority_OnFocused;
@@ -79,31 +79,35 @@ namespace BrileBex.Views
         }
 
         // On iOS, since the selected index changed event doesn't report properly
-        // the initial index, force it ot index 0. 
+        // the initial index, force it ot index 0 when nothing is chosen yet.
         private void Select_Unit_OnFocused(object sender, FocusEventArgs e)
         {
-            Select_Unit.SelectedIndex = 0;
+            if (Select_Unit.SelectedIndex == -1)
+                Select_Unit.SelectedIndex = 0;
         }
 
         // On iOS, since the selected index changed event doesn't report properly
-        // the initial index, force it ot index 0. 
+        // the initial index, force it ot index 0 when nothing is chosen yet.
         private void Select_Room_OnFocused(object sender, FocusEventArgs e)
         {
-            Select_Room.SelectedIndex = 0;
+            if (Select_Room.SelectedIndex == -1)
+                Select_Room.SelectedIndex = 0;
         }
 
         // On iOS, since the selected index changed event doesn't report properly
-        // the initial index, force it ot index 0. 
+        // the initial index, force it ot index 0 when nothing is chosen yet.
         private void Select_Clean_Type_OnFocused(object sender, FocusEventArgs e)
         {
-            Select_Clean_Type.SelectedIndex = 0;
+            if (Select_Clean_Type.SelectedIndex == -1)
+                Select_Clean_Type.SelectedIndex = 0;
         }
 
         // On iOS, since the selected index changed event doesn't report properly
-        // the initial index, force it ot index 0. 
+        // the initial index, force it ot index 0 when nothing is chosen yet.
         private void Select_Clean_Priority_OnFocused(object sender, FocusEventArgs e)
         {
-            Select_Clean_Priority.SelectedIndex = 0;
+            if (Select_Clean_Priority.SelectedIndex == -1)
+                Select_Clean_Priority.SelectedIndex = 0;
         }
 
         /// <summary>

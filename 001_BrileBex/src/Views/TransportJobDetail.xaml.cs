@@ -414,8 +414,8 @@ namespace BrileBex.Views
 				{
 					// The camera path detaches the handler and disables the button so a second tap
 					// cannot push a second scanner page. The cancel button or the scan result
-					// re-attaches it. The Visit Number and missing-configuration returns below
-					// leave the button detached.
+					// re-attaches it, and so do the Visit Number and missing-configuration returns
+					// below.
 					Scan.Clicked -= Scan_Clicked;
 					Scan.IsEnabled = false;
 				}
@@ -437,11 +437,17 @@ namespace BrileBex.Views
 				else if (matchField == "Visit Number")
 				{
 					await DisplayAlert("Visit Number not supported", "Please use MRN", "OK");
+					Scan.Clicked -= Scan_Clicked;
+					Scan.Clicked += Scan_Clicked;
+					Scan.IsEnabled = true;
 					return;
 				}
 				else
 				{
 					await DisplayAlert("Missing Configuration", "Please Enable System Option Matching", "OK");
+					Scan.Clicked -= Scan_Clicked;
+					Scan.Clicked += Scan_Clicked;
+					Scan.IsEnabled = true;
 					return;
 				}
 
@@ -584,14 +590,14 @@ namespace BrileBex.Views
 				{
 					if (scannerPage.IsTorchOn == false)
 					{
-						// IsTorchOn is set before ToggleTorch and then used as the local record of
-						// the torch state, which drives the flash icon swap.
-						scannerPage.IsTorchOn = true; scannerPage.ToggleTorch();
+						// IsTorchOn switches the torch and is the record of its state, which drives
+						// the flash icon swap.
+						scannerPage.IsTorchOn = true;
 						flash.ImageSource = ImageSource.FromFile("flash_yellow.png");
 					}
 					else
 					{
-						scannerPage.IsTorchOn = false; scannerPage.ToggleTorch();
+						scannerPage.IsTorchOn = false;
 						flash.ImageSource = ImageSource.FromFile("flash_off.png");
 					}
 				};

@@ -22,10 +22,10 @@ namespace BrileBex.Tests.App
         }
 
         [Fact]
-        public void DateTimeConverter_UsesTwelveHourClock_AndPassesNullThrough()
+        public void DateTimeConverter_UsesTwentyFourHourClock_AndPassesNullThrough()
         {
             var converter = new DateTimeConverter();
-            Assert.Equal("05-Mar-2024 02:05", converter.Convert("2024-03-05T14:05:00", typeof(string), null, CultureInfo.InvariantCulture));
+            Assert.Equal("05-Mar-2024 14:05", converter.Convert("2024-03-05T14:05:00", typeof(string), null, CultureInfo.InvariantCulture));
             Assert.Null(converter.Convert(null, typeof(string), null, CultureInfo.InvariantCulture));
             Assert.Null(converter.Convert("garbage", typeof(string), null, CultureInfo.InvariantCulture));
         }

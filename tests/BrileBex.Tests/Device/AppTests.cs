@@ -146,6 +146,8 @@ namespace BrileBex.Tests.OnDevice
                 session.Send("back");
                 session.Send("row 3");
                 Assert.Contains("[button: Cancel Scan]", session.Send("tap Scan"));
+                Assert.Contains("[button: flash_yellow]", session.Send("tap flash_off"));
+                Assert.True(PhoneApp.Current.MainPage.Navigation.ModalStack.OfType<ZXing.Net.Mobile.Forms.ZXingScannerPage>().Single().IsTorchOn);
                 Assert.Contains("T-24001  In Progress", session.Send("camera 1234567"));
                 Assert.Contains("[button: Complete]", session.Send("row 3"));
                 Assert.DoesNotContain("T-24001", session.Send("tap Complete"));
@@ -186,6 +188,17 @@ namespace BrileBex.Tests.OnDevice
                 session.Send("tap Cancel Job");
                 session.Send("pick 1 0");
                 Assert.DoesNotContain("T-24001", session.Send("tap Submit"));
+
+                // A job completed elsewhere meanwhile: the warning shows, and no busy indicator with it.
+                session.Send("row 2");
+                session.Send("tap Delay");
+                session.Send("pick 1 0");
+                session.Send("type 1 5");
+                PhoneApp.DataService.ChangeJobState(PhoneApp.AccountModel, 5004, "CMPL", new System.Collections.Generic.List<System.Collections.Generic.KeyValuePair<string, string>>()).Wait();
+                var warning = session.Send("tap Submit");
+                Assert.Contains("| Job has been updated elsewhere, press OK to refresh job list", warning);
+                Assert.DoesNotContain("(busy", warning);
+                Assert.DoesNotContain("T-24004", session.Send("answer OK"));
             }
         }
 
@@ -211,6 +224,15 @@ namespace BrileBex.Tests.OnDevice
                 session.Send("tap Cancel Job");
                 session.Send("pick 1 1");
                 Assert.DoesNotContain("402-A", session.Send("tap Submit"));
+
+                // A job completed elsewhere meanwhile: the warning shows, and no busy indicator with it.
+                session.Send("row 1");
+                session.Send("tap Cancel Job");
+                session.Send("pick 1 0");
+                PhoneApp.DataService.ChangeJobState(PhoneApp.AccountModel, 6001, "CMPL", new System.Collections.Generic.List<System.Collections.Generic.KeyValuePair<string, string>>()).Wait();
+                var warning = session.Send("tap Submit");
+                Assert.Contains("| Job has been updated elsewhere, press OK to refresh job list", warning);
+                Assert.DoesNotContain("(busy", warning);
             }
         }
 

@@ -101,7 +101,7 @@ namespace BrileBex.Tests.ViewModels
 
         public OSAppTheme RequestedTheme => OSAppTheme.Unspecified;
 
-        public string RuntimePlatform => "Test";
+        public string RuntimePlatform { get; set; } = "Test";
 
         public void BeginInvokeOnMainThread(Action action) => action();
 

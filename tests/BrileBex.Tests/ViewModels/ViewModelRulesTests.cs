@@ -1,8 +1,10 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.IO;
 using System.Threading.Tasks;
+using BrileBex.Common.Helpers;
 using BrileBex.Common.Models;
 using BrileBex.Models;
 using BrileBex.ViewModels;
@@ -140,6 +142,39 @@ namespace BrileBex.Tests.ViewModels
             Assert.All(list.AllBTOItems, j => Assert.Equal(10, j.PersNbr));
             Assert.Equal("In Progress", list.AllBTOItems.Single(j => j.JobIdNbr == 1).WkflowStatDescript);
         }
+
+        [Fact]
+        public async Task TheSecondAccountsTransportJobsAreSortedByTheTransportOption()
+        {
+            PhoneApp.AccountModel = new AccountModel { PersNbr = 10, IsHouseKeeper = true };
+            PhoneApp.AccountModelMultiUser = new AccountModel { PersNbr = 20, IsTransporter = true };
+            server.Answers["GetSysOption"] = args => (string)args[0] == "TPSO" ? "Y" : "N";
+            server.Answers["GetJobs"] = args => new List<JobDto>
+            {
+                new JobDto { JobId = "T1", JobIdNbr = 1, IsTransport = true, PriorityCd = "ROUT" },
+                new JobDto { JobId = "T2", JobIdNbr = 2, IsTransport = true, PriorityCd = "STAT" },
+            };
+            var list = new JobsListViewModel(PhoneApp.DataService);
+
+            Assert.Equal(2, await list.GetTransportJobList());
+            Assert.Equal(new[] { "T2", "T1" }, list.AllTransportItems.Select(j => j.JobId));
+            Assert.All(list.AllTransportItems, j => Assert.Equal(20, j.PersNbr));
+        }
+
+        [Fact]
+        public async Task AListForARoleNeitherAccountHasIsEmpty()
+        {
+            server.Answers["GetSysOption"] = args => "N";
+            var list = new JobsListViewModel(PhoneApp.DataService);
+
+            PhoneApp.AccountModel = new AccountModel { PersNbr = 10, IsTransporter = true };
+            Assert.Equal(0, await list.GetBTOJobList());
+            Assert.Empty(list.AllBTOItems);
+            PhoneApp.AccountModel = new AccountModel { PersNbr = 10, IsHouseKeeper = true };
+            Assert.Equal(0, await list.GetTransportJobList());
+            Assert.Empty(list.AllTransportItems);
+            Assert.DoesNotContain(server.Calls, c => c.Method == "GetJobs");
+        }
     }
 
     [Collection("Settings")]
@@ -198,6 +233,32 @@ namespace BrileBex.Tests.ViewModels
             var deletes = server.Calls.Where(c => c.Method == "DeleteMessage").Select(c => ((long)c.Args[0], ((AccountModel)c.Args[1]).PersNbr));
             Assert.Equal(new[] { (21L, 20L), (-1L, 10L), (-1L, 20L) }, deletes);
         }
+
+        [Fact]
+        public void TheInboxLoadsWithDeleteAllOnAPhoneWhoseNumbersUseOtherSeparators()
+        {
+            var settingsFile = Path.Combine(Path.GetTempPath(), "brilebex-inbox-tests-" + Guid.NewGuid().ToString("N") + ".json");
+            CrossSettings.FilePath = settingsFile;
+            Settings.SystemVersion = "21.3.0";
+            server.Answers["GetPersStatus"] = args => args[0];
+            server.Answers["GetMessages"] = args => new List<MessageDto> { new MessageDto { MsgNbr = 1 } };
+            var culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("fr-FR");
+            try
+            {
+                var inbox = Phone.Show(new Inbox());
+
+                Assert.Empty(Phone.Alerts);
+                Assert.Equal(2, ((InboxViewModel)inbox.BindingContext).AllItems.Count);
+                Assert.Equal(new[] { "light_edit_trash.png", "refresh_white.png" }, inbox.ToolbarItems.Select(t => ((FileImageSource)t.IconImageSource).File));
+                Assert.True(inbox.ToolbarItems[0].IsEnabled);
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+                File.Delete(settingsFile);
+            }
+        }
     }
 
     [Collection("Settings")]
@@ -233,6 +294,47 @@ namespace BrileBex.Tests.ViewModels
                 Assert.Contains(new KeyValuePair<string, string>("delayMinutes", minutes), options);
                 Assert.Contains(new KeyValuePair<string, string>("delayReason", "PNR"), options);
             }
+        }
+
+        [Fact]
+        public void TheReasonsAreListedOnceHoweverOftenThePageAppears()
+        {
+            PhoneApp.AccountModel = new AccountModel { PersNbr = 10 };
+            var delay = new JobDelay(5, new List<ReasonItem> { new ReasonItem { Text = "Patient not ready", Value = "PNR" } });
+            var cancel = new JobCancel(5, new[] { new ReasonDto { Descript = "Duplicate Request", WkflowStatReasCd = "DUPL" } });
+
+            foreach (Page page in new Page[] { delay, cancel })
+            {
+                Phone.Show(page);
+                ((IPageController)page).SendDisappearing();
+                ((IPageController)page).SendAppearing();
+            }
+
+            Assert.Equal(new[] { "Patient not ready" }, delay.FindByName<Picker>("SelectReason").Items);
+            Assert.Equal(new[] { "Duplicate Request" }, cancel.FindByName<Picker>("SelectReason").Items);
+        }
+    }
+
+    [Collection("Settings")]
+    public class RequestBedCleanTests
+    {
+        [Fact]
+        public void OnAnIPhoneOpeningAPickerKeepsItsChoice_AndTakesTheFirstItemWhenItHasNone()
+        {
+            Phone.Start();
+            Device.PlatformServices = new FakePlatform { RuntimePlatform = Device.iOS };
+            var page = new RequestBedClean();
+            var chosen = page.FindByName<Picker>("Select_Clean_Priority");
+            var empty = page.FindByName<Picker>("Select_Clean_Type");
+            chosen.ItemsSource = empty.ItemsSource = new[] { "Stat", "High", "Routine" };
+            chosen.SelectedIndex = 2;
+
+            foreach (var picker in new[] { chosen, empty })
+            {
+                ((IVisualElementController)picker).SetValueFromRenderer(VisualElement.IsFocusedPropertyKey, true);
+            }
+
+            Assert.Equal(new[] { 2, 0 }, new[] { chosen.SelectedIndex, empty.SelectedIndex });
         }
     }
 
