@@ -78,21 +78,23 @@ namespace BrileBex.Common.Services
         {
             try
             {
-                var httpClient = new HttpClient(new HttpClientHandler());
-                httpClient.BaseAddress = new Uri(Settings.AuthenticateUrl);
-                var base64 = Convert.ToBase64String(Encoding.UTF8.GetBytes(string.Format("{0}:{1}", userId, password)));
-                httpClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Basic", base64);
-                var userInfo = new UserInfo() { pushNotificationToken = pushNotificationToken };
-                var postData = JsonConvert.SerializeObject(userInfo);
-                var content = new StringContent(postData);
-                content.Headers.ContentType = new MediaTypeHeaderValue("application/json");
-                // The status code is not checked; an error body is deserialized too, and its
-                // Message or ExceptionMessage fields are what GetPerson reads to detect a failed
-                // sign-in.
-                var response = await httpClient.PostAsync(httpClient.BaseAddress, content);
-                var jsonString = await response.Content.ReadAsStringAsync();
-                var authModel = JsonConvert.DeserializeObject<AuthModel>(jsonString);
-                return authModel;
+                using (var httpClient = new HttpClient(new HttpClientHandler()))
+                {
+                    httpClient.BaseAddress = new Uri(Settings.AuthenticateUrl);
+                    var base64 = Convert.ToBase64String(Encoding.UTF8.GetBytes(string.Format("{0}:{1}", userId, password)));
+                    httpClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Basic", base64);
+                    var userInfo = new UserInfo() { pushNotificationToken = pushNotificationToken };
+                    var postData = JsonConvert.SerializeObject(userInfo);
+                    var content = new StringContent(postData);
+                    content.Headers.ContentType = new MediaTypeHeaderValue("application/json");
+                    // The status code is not checked; an error body is deserialized too, and its
+                    // Message or ExceptionMessage fields are what GetPerson reads to detect a failed
+                    // sign-in.
+                    var response = await httpClient.PostAsync(httpClient.BaseAddress, content);
+                    var jsonString = await response.Content.ReadAsStringAsync();
+                    var authModel = JsonConvert.DeserializeObject<AuthModel>(jsonString);
+                    return authModel;
+                }
             }
             catch (HttpRequestException)
             {
@@ -109,35 +111,37 @@ namespace BrileBex.Common.Services
         {
             try
             {
-                var httpClient = new HttpClient(new HttpClientHandler());
-                httpClient.BaseAddress = new Uri(Settings.RefreshTokenUrl);
-                httpClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", model.DORVITOToken);
-                var refreshData = new RefreshData() { persNbr = model.PersNbr, refreshToken = model.DORVITORefreshToken };
-                var postData = JsonConvert.SerializeObject(refreshData);
-                var content = new StringContent(postData);
-                content.Headers.ContentType = new MediaTypeHeaderValue("application/json");
-                var response = await httpClient.PostAsync(httpClient.BaseAddress, content);
-                // Only a success status is deserialized; an error body would not map onto
-                // AuthModel.
-                if (response.IsSuccessStatusCode)
+                using (var httpClient = new HttpClient(new HttpClientHandler()))
                 {
-                    var jsonString = await response.Content.ReadAsStringAsync();
-                    var authModel = JsonConvert.DeserializeObject<AuthModel>(jsonString);
-				    // The model is updated before the replay so the retried call and every later
-				    // call use the new token.
-				    model.DORVITOToken = authModel.AccessToken;
-				    model.DORVITORefreshToken = authModel.RefreshToken;
-                    // The replay uses the string-token overload, which does not refresh again on
-                    // 401, so a token that fails right after renewal ends the chain.
-                    return await PostRequestData(method, data, model.DORVITOToken);
-                }
-                else if ((int)response.StatusCode == 401)
-                {
-                    throw new UnauthorizedException();
-                }
-                else
-                {
-                    throw new HttpRequestException("Http Request Not Completed");
+                    httpClient.BaseAddress = new Uri(Settings.RefreshTokenUrl);
+                    httpClient.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", model.DORVITOToken);
+                    var refreshData = new RefreshData() { persNbr = model.PersNbr, refreshToken = model.DORVITORefreshToken };
+                    var postData = JsonConvert.SerializeObject(refreshData);
+                    var content = new StringContent(postData);
+                    content.Headers.ContentType = new MediaTypeHeaderValue("application/json");
+                    var response = await httpClient.PostAsync(httpClient.BaseAddress, content);
+                    // Only a success status is deserialized; an error body would not map onto
+                    // AuthModel.
+                    if (response.IsSuccessStatusCode)
+                    {
+                        var jsonString = await response.Content.ReadAsStringAsync();
+                        var authModel = JsonConvert.DeserializeObject<AuthModel>(jsonString);
+                        // The model is updated before the replay so the retried call and every later
+                        // call use the new token.
+                        model.DORVITOToken = authModel.AccessToken;
+                        model.DORVITORefreshToken = authModel.RefreshToken;
+                        // The replay uses the string-token overload, which does not refresh again on
+                        // 401, so a token that fails right after renewal ends the chain.
+                        return await PostRequestData(method, data, model.DORVITOToken);
+                    }
+                    else if ((int)response.StatusCode == 401)
+                    {
+                        throw new UnauthorizedException();
+                    }
+                    else
+                    {
+                        throw new HttpRequestException("Http Request Not Completed");
+                    }
                 }
             }
             catch (HttpRequestException)
@@ -254,20 +258,22 @@ namespace BrileBex.Common.Services
         {
             try
             {
-                var httpClient = new HttpClient(new HttpClientHandler());
-                // The endpoint name is appended directly to the base URL, so MobileWebApiUrl has
-                // to end with a slash.
-                httpClient.BaseAddress = new Uri(Settings.MobileWebApiUrl + "GetSysOption");
-                httpClient.DefaultRequestHeaders.Add("DataType", "json");
-                string _defaultvalue = string.Empty;
-                _defaultvalue += "=" + defaultvalue;
-                HttpContent content = new StringContent(_defaultvalue);
-                content.Headers.ContentType = new MediaTypeHeaderValue("application/x-www-form-urlencoded");
-                var response = await httpClient.PostAsync(httpClient.BaseAddress, content);
-                // No bearer token is sent and the status code is not checked before the body is
-                // deserialized.
-                var jsonString = await response.Content.ReadAsStringAsync();
-                return JsonConvert.DeserializeObject<string>(jsonString);
+                using (var httpClient = new HttpClient(new HttpClientHandler()))
+                {
+                    // The endpoint name is appended directly to the base URL, so MobileWebApiUrl has
+                    // to end with a slash.
+                    httpClient.BaseAddress = new Uri(Settings.MobileWebApiUrl + "GetSysOption");
+                    httpClient.DefaultRequestHeaders.Add("DataType", "json");
+                    string _defaultvalue = string.Empty;
+                    _defaultvalue += "=" + defaultvalue;
+                    HttpContent content = new StringContent(_defaultvalue);
+                    content.Headers.ContentType = new MediaTypeHeaderValue("application/x-www-form-urlencoded");
+                    var response = await httpClient.PostAsync(httpClient.BaseAddress, content);
+                    // No bearer token is sent and the status code is not checked before the body is
+                    // deserialized.
+                    var jsonString = await response.Content.ReadAsStringAsync();
+                    return JsonConvert.DeserializeObject<string>(jsonString);
+                }
             }
             catch (HttpRequestException)
             {
