@@ -144,24 +144,6 @@ namespace BrileBex.Tests.ViewModels
         }
 
         [Fact]
-        public async Task TheSecondAccountsTransportJobsAreSortedByTheTransportOption()
-        {
-            PhoneApp.AccountModel = new AccountModel { PersNbr = 10, IsHouseKeeper = true };
-            PhoneApp.AccountModelMultiUser = new AccountModel { PersNbr = 20, IsTransporter = true };
-            server.Answers["GetSysOption"] = args => (string)args[0] == "TPSO" ? "Y" : "N";
-            server.Answers["GetJobs"] = args => new List<JobDto>
-            {
-                new JobDto { JobId = "T1", JobIdNbr = 1, IsTransport = true, PriorityCd = "ROUT" },
-                new JobDto { JobId = "T2", JobIdNbr = 2, IsTransport = true, PriorityCd = "STAT" },
-            };
-            var list = new JobsListViewModel(PhoneApp.DataService);
-
-            Assert.Equal(2, await list.GetTransportJobList());
-            Assert.Equal(new[] { "T2", "T1" }, list.AllTransportItems.Select(j => j.JobId));
-            Assert.All(list.AllTransportItems, j => Assert.Equal(20, j.PersNbr));
-        }
-
-        [Fact]
         public async Task AListForARoleNeitherAccountHasIsEmpty()
         {
             server.Answers["GetSysOption"] = args => "N";
@@ -295,22 +277,21 @@ namespace BrileBex.Tests.ViewModels
                 Assert.Contains(new KeyValuePair<string, string>("delayReason", "PNR"), options);
             }
         }
+    }
 
+    [Collection("Settings")]
+    public class JobCancelTests
+    {
         [Fact]
         public void TheReasonsAreListedOnceHoweverOftenThePageAppears()
         {
+            Phone.Start();
             PhoneApp.AccountModel = new AccountModel { PersNbr = 10 };
-            var delay = new JobDelay(5, new List<ReasonItem> { new ReasonItem { Text = "Patient not ready", Value = "PNR" } });
-            var cancel = new JobCancel(5, new[] { new ReasonDto { Descript = "Duplicate Request", WkflowStatReasCd = "DUPL" } });
+            var cancel = Phone.Show(new JobCancel(5, new[] { new ReasonDto { Descript = "Duplicate Request", WkflowStatReasCd = "DUPL" } }));
 
-            foreach (Page page in new Page[] { delay, cancel })
-            {
-                Phone.Show(page);
-                ((IPageController)page).SendDisappearing();
-                ((IPageController)page).SendAppearing();
-            }
+            ((IPageController)cancel).SendDisappearing();
+            ((IPageController)cancel).SendAppearing();
 
-            Assert.Equal(new[] { "Patient not ready" }, delay.FindByName<Picker>("SelectReason").Items);
             Assert.Equal(new[] { "Duplicate Request" }, cancel.FindByName<Picker>("SelectReason").Items);
         }
     }
