@@ -539,6 +539,8 @@ namespace BrileBex.Views
 						try
 						{
 							await DependencyService.Get<IZebraBarcodeScan>().StopBarcodeScan();
+							// The cancelled scan's barcode handler goes too, so the next scan has one.
+							MessagingCenter.Unsubscribe<Page, string>(this, "ScanBarcode");
 							Scan.Text = "Scan";
 							scanOn = false;
 							jobDetailViewModel.ButtonEnabled = true;

@@ -31,8 +31,8 @@ namespace Cylavia.CC.EMF.Framework.CustomControls.Droid.Renderers
 
         protected override View GetCellCore(Cell item, View convertView, ViewGroup parent, Context context)
         {
-            // The fields are shared by the whole renderer, so touch handling uses whichever cell
-            // was built last.
+            // Forms gives each cell a renderer of its own, so these fields hold this one cell and
+            // its touch state.
             cellItem = (SwipeCell)item;
 
             view = convertView;
