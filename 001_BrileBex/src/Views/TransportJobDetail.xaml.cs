@@ -372,10 +372,16 @@ namespace BrileBex.Views
 		{
 			base.OnDisappearing();
 			// Stops the Zebra scanner when leaving the page, so it does not stay active after
-			// navigation. The camera path needs no stop here because its page is modal.
+			// navigation, and ends the scan as Cancel Scan does, so a barcode scanned on another
+			// job's page is not taken for this job. The camera path needs no stop here because its
+			// page is modal.
 			if (scanOn)
 			{
 				await DependencyService.Get<IZebraBarcodeScan>().StopBarcodeScan();
+				MessagingCenter.Unsubscribe<Page, string>(this, "ScanBarcode");
+				Scan.Text = "Scan";
+				scanOn = false;
+				jobDetailViewModel.ButtonEnabled = true;
 			}
 		}
 

@@ -161,12 +161,18 @@ namespace BrileBex.Tests.OnDevice
             {
                 session.SignIn("tporter", "transport1");
                 session.Send("answer No");
+                // A scan left on T-24001's page by going back does not take the next page's barcode.
+                session.Send("row 3");
+                session.Send("tap Scan");
+                session.Send("back");
                 session.Send("row 2");
                 var scanning = session.Send("tap Scan");
                 Assert.Contains("[scanner on]", scanning);
                 Assert.Contains("[button: Cancel Scan]", scanning);
                 Assert.Contains("| Cannot Match Patient", session.Send("scan 1234567"));
-                Assert.Contains("T-24004  <flag_warning>  <flag_important>  In Progress", session.Send("answer Yes"));
+                var list = session.Send("answer Yes");
+                Assert.Contains("T-24004  <flag_warning>  <flag_important>  In Progress", list);
+                Assert.Contains("T-24001  Assigned", list);
             }
         }
 
