@@ -9,6 +9,7 @@ namespace BrileBex.Common.Services
 	using BrileBex.Common.Models;
     using Newtonsoft.Json;
     using System.Collections.Generic;
+	using System.Net;
 	using System.Net.Http;
 	using System.Net.Http.Headers;
 	using System.Text;
@@ -134,7 +135,7 @@ namespace BrileBex.Common.Services
                         // 401, so a token that fails right after renewal ends the chain.
                         return await PostRequestData(method, data, model.DORVITOToken);
                     }
-                    else if ((int)response.StatusCode == 401)
+                    else if (response.StatusCode == HttpStatusCode.Unauthorized)
                     {
                         throw new UnauthorizedException();
                     }
@@ -607,7 +608,7 @@ namespace BrileBex.Common.Services
                     {
                         return await response.Content.ReadAsStringAsync();
                     }
-                    else if ((int)response.StatusCode == 401)
+                    else if (response.StatusCode == HttpStatusCode.Unauthorized)
                     {
                         // A 401 is given its own exception type so callers can send the user back
                         // to sign in instead of treating it like a network error.
@@ -653,7 +654,7 @@ namespace BrileBex.Common.Services
                     {
                         return await response.Content.ReadAsStringAsync();
                     }
-                    else if ((int)response.StatusCode == 401)
+                    else if (response.StatusCode == HttpStatusCode.Unauthorized)
                     {
                         // Without a refresh token there is nothing to renew with, so the caller
                         // gets UnauthorizedException and must sign in again.
