@@ -93,8 +93,7 @@ namespace BrileBex.Common.Services
                     // sign-in.
                     var response = await httpClient.PostAsync(httpClient.BaseAddress, content);
                     var jsonString = await response.Content.ReadAsStringAsync();
-                    var authModel = JsonConvert.DeserializeObject<AuthModel>(jsonString);
-                    return authModel;
+                    return JsonConvert.DeserializeObject<AuthModel>(jsonString);
                 }
             }
             catch (HttpRequestException)
@@ -240,8 +239,7 @@ namespace BrileBex.Common.Services
             {
                 var data = new RequestData() { persNbr = model.PersNbr };
                 var result = await PostRequestData("GetJobs", data, model);
-                var jobs = JsonConvert.DeserializeObject<List<JobDto>>(result);
-                return jobs;
+                return JsonConvert.DeserializeObject<List<JobDto>>(result);
             }
             catch (HttpRequestException)
             {
@@ -316,8 +314,7 @@ namespace BrileBex.Common.Services
             {
                 var data = new RequestData() { persNbr = model.PersNbr };
                 var jsonString = await PostRequestData("GetMessages", data, model);
-                var messages = JsonConvert.DeserializeObject<List<MessageDto>>(jsonString);
-                return messages;
+                return JsonConvert.DeserializeObject<List<MessageDto>>(jsonString);
             }
             catch (HttpRequestException)
             {
@@ -331,8 +328,7 @@ namespace BrileBex.Common.Services
             {
                 var data = new RequestData() { persNbr = model.PersNbr };
                 var result = await PostRequestData("GetMsgCount", data, model);
-                var msgCount = JsonConvert.DeserializeObject<int>(result);
-                return msgCount;
+                return JsonConvert.DeserializeObject<int>(result);
             }
             catch (HttpRequestException)
             {
@@ -374,8 +370,7 @@ namespace BrileBex.Common.Services
             {
                 var data = new RequestData() { persNbr = persNbr, wkflowNbr = wkFlowNbr };
                 var jsonString = await PostRequestData("GetJobDetail", data, model);
-                var job = JsonConvert.DeserializeObject<JobDto>(jsonString);
-                return job;
+                return JsonConvert.DeserializeObject<JobDto>(jsonString);
             }
             catch (HttpRequestException)
             {
@@ -481,8 +476,7 @@ namespace BrileBex.Common.Services
             {
                 var data = new RequestData() { persNbr = model.PersNbr, msgNbr = msgNbr };
                 var jsonString = await PostRequestData("GetMessageDetail", data, model);
-                var message = JsonConvert.DeserializeObject<MessageDto>(jsonString);
-                return message;
+                return JsonConvert.DeserializeObject<MessageDto>(jsonString);
             }
             catch (HttpRequestException)
             {
@@ -496,8 +490,7 @@ namespace BrileBex.Common.Services
             {
                 var data = new RequestData() { persNbr = model.PersNbr, locnnbr = locNbr };
                 var jsonString = await PostRequestData("GetDetailsForBtoRequest", data, model);
-                var bTORequestDto = JsonConvert.DeserializeObject<BTORequestDto>(jsonString);
-                return bTORequestDto;
+                return JsonConvert.DeserializeObject<BTORequestDto>(jsonString);
             }
             catch (HttpRequestException)
             {
@@ -511,8 +504,7 @@ namespace BrileBex.Common.Services
             {
                 var data = new RequestData() { persNbr = model.PersNbr, locnnbr = locNbr };
                 var jsonString = await PostRequestData("BTOGetCleanTypeCleanPriority", data, model);
-                var bTORequestDto = JsonConvert.DeserializeObject<BTORequestDto>(jsonString);
-                return bTORequestDto;
+                return JsonConvert.DeserializeObject<BTORequestDto>(jsonString);
             }
             catch (HttpRequestException)
             {
@@ -526,8 +518,7 @@ namespace BrileBex.Common.Services
             {
                 var data = new RequestData() { persNbr = model.PersNbr, locnnbr = locnnbr, requestType = requestType, requestPriority = requestPriority };
                 var jsonString = await PostRequestData("CreateBtoRequest", data, model);
-				var result = JsonConvert.DeserializeObject<ActionResultDto>(jsonString);
-                return result;
+				return JsonConvert.DeserializeObject<ActionResultDto>(jsonString);
             }
             catch (HttpRequestException)
             {
@@ -545,8 +536,7 @@ namespace BrileBex.Common.Services
             {
                 var data = new RequestData() { persNbr = model.PersNbr, locnnbr = locNumber, requestType = cleanTypeCd, requestPriority = cleanPriorityCd };
                 var jsonString = await PostRequestData("UpdateBTO", data, model);
-                var result = JsonConvert.DeserializeObject<bool>(jsonString);
-                return result;
+                return JsonConvert.DeserializeObject<bool>(jsonString);
             }
             catch (HttpRequestException)
             {
@@ -564,8 +554,7 @@ namespace BrileBex.Common.Services
             {
                 var data = new RequestData() { persNbr = model.PersNbr, requestType = cleanType };
                 var jsonString = await PostRequestData("GetCleanTypeImage", data, model);
-                var image = JsonConvert.DeserializeObject<byte[]>(jsonString);
-                return image;
+                return JsonConvert.DeserializeObject<byte[]>(jsonString);
             }
             catch (HttpRequestException)
             {
