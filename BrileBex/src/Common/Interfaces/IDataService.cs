@@ -16,7 +16,7 @@ namespace BrileBex.Common.Interfaces
         /// </summary>
         Task<string> GetNewToken(string method, RequestData data, AccountModel model);
         Task<List<JobDto>> GetJobs(AccountModel model);
-        Task<string> GetSysOption(string defaultvalue, bool isValidCredential);
+        Task<string> GetSysOption(string optionCode, bool isValidCredential);
         Task<ActionResultDto> CheckIn(AccountModel model, string deviceId, string pushNotificationToken);
         Task<ActionResultDto> Logout(AccountModel model);
         Task<List<MessageDto>> GetMessages(AccountModel model);

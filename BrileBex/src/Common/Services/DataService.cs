@@ -253,7 +253,7 @@ namespace BrileBex.Common.Services
         /// URL-encoded, so characters such as '&amp;' or '+' change what the server receives. The
         /// isValidCredential parameter is not used.
         /// </summary>
-        public async Task<string> GetSysOption(string defaultvalue, bool isValidCredential)
+        public async Task<string> GetSysOption(string optionCode, bool isValidCredential)
         {
             try
             {
@@ -263,9 +263,7 @@ namespace BrileBex.Common.Services
                     // to end with a slash.
                     httpClient.BaseAddress = new Uri(Settings.MobileWebApiUrl + "GetSysOption");
                     httpClient.DefaultRequestHeaders.Add("DataType", "json");
-                    string _defaultvalue = string.Empty;
-                    _defaultvalue += "=" + defaultvalue;
-                    HttpContent content = new StringContent(_defaultvalue);
+                    HttpContent content = new StringContent("=" + optionCode);
                     content.Headers.ContentType = new MediaTypeHeaderValue("application/x-www-form-urlencoded");
                     var response = await httpClient.PostAsync(httpClient.BaseAddress, content);
                     // No bearer token is sent and the status code is not checked before the body is
