@@ -482,11 +482,11 @@ namespace BrileBex.Common.Services
             }
         }
 
-        public async Task<BTORequestDto> GetBtoRequestDetails(AccountModel model, long locNbr)
+        public async Task<BTORequestDto> GetBtoRequestDetails(AccountModel model, long unitNbr)
         {
             try
             {
-                var data = new RequestData() { persNbr = model.PersNbr, locnnbr = locNbr };
+                var data = new RequestData() { persNbr = model.PersNbr, locnnbr = unitNbr };
                 var jsonString = await PostRequestData("GetDetailsForBtoRequest", data, model);
                 return JsonConvert.DeserializeObject<BTORequestDto>(jsonString);
             }
