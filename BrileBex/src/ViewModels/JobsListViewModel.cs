@@ -120,14 +120,14 @@ namespace BrileBex.ViewModels
                 App.messageCount = primary + multi;
             }
             // Empty when neither account is a transporter.
-            List<JobDto> obs = new List<JobDto>();
+            List<JobDto> transportJobs = new List<JobDto>();
             long persNbr = 0;
 
             if (App.AccountModel.IsTransporter)
             {
                 var jobs = await DataService.GetJobs(App.AccountModel);
                 bool sortByPriority = await IsSortByPriority(App.AccountModel);
-                obs = SortJobs(jobs, sortByPriority);
+                transportJobs = SortJobs(jobs, sortByPriority);
                 persNbr = App.AccountModel.PersNbr;
             }
             else if (App.AccountModelMultiUser != null)
@@ -136,52 +136,52 @@ namespace BrileBex.ViewModels
                 {
                     var jobs = await DataService.GetJobs(App.AccountModelMultiUser);
                     bool sortByPriority = await IsSortByPriority(App.AccountModelMultiUser);
-                    obs = SortJobs(jobs, sortByPriority);
+                    transportJobs = SortJobs(jobs, sortByPriority);
                     persNbr = App.AccountModelMultiUser.PersNbr;
                 }
             }
             
             // The ungrouped copy is kept so a batch header can later expand its members from it.
-            masterTransportJobs = new List<JobDto>(obs);
+            masterTransportJobs = new List<JobDto>(transportJobs);
             var batchIdList = new List<long?>();
-            for (int i = 0; i < obs.Count; i++)
+            for (int i = 0; i < transportJobs.Count; i++)
             {
-                obs[i].CreateJobFromMobileJob();
+                transportJobs[i].CreateJobFromMobileJob();
 
                 //set the persNbr for use later 
-                obs[i].PersNbr = persNbr;
+                transportJobs[i].PersNbr = persNbr;
                 // At the first job of each batch a header is inserted at index i. The real job
                 // shifts to i+1 and is then removed when the loop reaches it, because its batch id
                 // is now listed. Jobs with no batch id stay as they are.
-                if (obs[i].BatchIdNbr != null && !batchIdList.Contains(obs[i].BatchIdNbr))
+                if (transportJobs[i].BatchIdNbr != null && !batchIdList.Contains(transportJobs[i].BatchIdNbr))
                 {
-                    var jobdto1 = new JobDto
+                    var batchHeader = new JobDto
                     {
-                        ToLocn = obs[i].ToLocn, JobId = "Batch", BatchIcon = true, IsTransport = true,
-                        ModeOfTransportDescript = obs[i].ModeOfTransportDescript,
-                        TransportRequestTypDescript = obs[i].TransportRequestTypDescript,
-                        HasIsolation = obs[i].HasIsolation, PriorityCd = obs[i].PriorityCd,
-                        BatchIdNbr = obs[i].BatchIdNbr,
+                        ToLocn = transportJobs[i].ToLocn, JobId = "Batch", BatchIcon = true, IsTransport = true,
+                        ModeOfTransportDescript = transportJobs[i].ModeOfTransportDescript,
+                        TransportRequestTypDescript = transportJobs[i].TransportRequestTypDescript,
+                        HasIsolation = transportJobs[i].HasIsolation, PriorityCd = transportJobs[i].PriorityCd,
+                        BatchIdNbr = transportJobs[i].BatchIdNbr,
                         WkflowStatDescript =
-                            Common.Helpers.JobStateHelper.GetJobStatusDescription(obs[i].WkflowStatCd)
+                            Common.Helpers.JobStateHelper.GetJobStatusDescription(transportJobs[i].WkflowStatCd)
                     };
-                    // After this insert, obs[i] is the header, which carries the same BatchIdNbr.
-                    obs.Insert(i, jobdto1);
-                    batchIdList.Add(obs[i].BatchIdNbr);
+                    // After this insert, transportJobs[i] is the header, which carries the same BatchIdNbr.
+                    transportJobs.Insert(i, batchHeader);
+                    batchIdList.Add(transportJobs[i].BatchIdNbr);
                 }
-                else if (batchIdList.Contains(obs[i].BatchIdNbr))
+                else if (batchIdList.Contains(transportJobs[i].BatchIdNbr))
                 {
                     // i is decremented so the element that slides into this slot is not skipped.
-                    obs.Remove(obs[i]);
+                    transportJobs.Remove(transportJobs[i]);
                     i--;
                 }
             }
            
-        AllTransportItems = new ObservableCollection<JobDto>(obs);
+        AllTransportItems = new ObservableCollection<JobDto>(transportJobs);
             App.masterPage.PopulateList();
             App.ActivityIndicator.Dismiss();
 
-            return obs.Count;
+            return transportJobs.Count;
         }
 
         /// <summary>
@@ -271,28 +271,27 @@ namespace BrileBex.ViewModels
                         {
                             if (_mySelectedItem.JobId == "Batch")
                             {
-                                var tempListOfJobs = new List<JobDto>();
-                                tempListOfJobs = masterTransportJobs.Where(j => j.BatchIdNbr == _mySelectedItem.BatchIdNbr).ToList();
+                                var batchJobs = masterTransportJobs.Where(j => j.BatchIdNbr == _mySelectedItem.BatchIdNbr).ToList();
                                 // A member already in the list means the batch is expanded, so it
                                 // collapses. Otherwise each member is inserted, indented, right
                                 // after the header in batch order at offset i+1.
-                                for (int i = 0; i < tempListOfJobs.Count; i++)
+                                for (int i = 0; i < batchJobs.Count; i++)
                                 {
-                                    if (_allTransportItems.Contains(tempListOfJobs[i]))
+                                    if (_allTransportItems.Contains(batchJobs[i]))
                                     {
                                         _allTransportItems[_allTransportItems.IndexOf(_mySelectedItem)].BatchArrow =
                                             "ChevronDown4.png";
-                                        _allTransportItems.Remove(tempListOfJobs[i]);
+                                        _allTransportItems.Remove(batchJobs[i]);
                                     }
 
                                     else
                                     {
                                         _allTransportItems[_allTransportItems.IndexOf(_mySelectedItem)].BatchArrow =
                                             "ChevronUp4.png";
-                                        tempListOfJobs[i].Margin =
+                                        batchJobs[i].Margin =
                                             new Thickness(30, 4, 4, 4);
                                         _allTransportItems.Insert(_allTransportItems.IndexOf(_mySelectedItem) + i + 1,
-                                            tempListOfJobs[i]);
+                                            batchJobs[i]);
                                     }
                                 }
 
@@ -368,7 +367,7 @@ namespace BrileBex.ViewModels
                         {
                             NoConnection = false;
                             App.ActivityIndicator.Show("Retrieving Jobs");
-                            var refresh = await GetTransportJobList();
+                            await GetTransportJobList();
                         }
                         else
                         {
@@ -389,7 +388,7 @@ namespace BrileBex.ViewModels
                         {
                             NoConnection = false;
                             App.ActivityIndicator.Show("Retrieving Jobs");
-                            var refresh = await GetBTOJobList();
+                            await GetBTOJobList();
                         }
                         else
                         {
