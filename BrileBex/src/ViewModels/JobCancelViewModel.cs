@@ -21,9 +21,7 @@ namespace BrileBex.ViewModels
 
 			parameters.Add(new KeyValuePair<string, string>("cancelReason", cancelReasons));
 
-			ActionResultDto result = await App.DataService.ChangeJobState(App.AccountModel, wkFlowNbr, "CNCL", parameters);
-
-			return result;
+			return await App.DataService.ChangeJobState(App.AccountModel, wkFlowNbr, "CNCL", parameters);
 		}
 	}
 }

@@ -26,9 +26,7 @@ namespace BrileBex.ViewModels
 			parameters.Add(new KeyValuePair<string, string>("delayStayWithPatientYN", stayWithJob ? "Y" : "N"));
 			parameters.Add(new KeyValuePair<string, string>("delayMinutes", delayHowMany.ToString()));
 
-			ActionResultDto result = await App.DataService.ChangeJobState(App.AccountModel, wkFlowNbr, "DLAY", parameters);
-
-			return result;
+			return await App.DataService.ChangeJobState(App.AccountModel, wkFlowNbr, "DLAY", parameters);
 		}
 	}
 }

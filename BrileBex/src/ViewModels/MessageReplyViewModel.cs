@@ -44,9 +44,7 @@ namespace BrileBex.ViewModels
 				persNbrToUse = App.AccountModelMultiUser.PersNbr;
 			}
 
-			var result = await App.DataService.SendAdHocMessage(persNbrToUse, msgNbr, messageText, App.AccountModel);
-
-			return result;
+			return await App.DataService.SendAdHocMessage(persNbrToUse, msgNbr, messageText, App.AccountModel);
 		}
 	}
 }
