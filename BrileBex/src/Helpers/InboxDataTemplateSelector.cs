@@ -22,10 +22,10 @@ namespace BrileBex.Helpers
         {
             var messageItem = item as MessageDto;
             if (messageItem.Subject == "Ad Hoc Message")
-                return AdHocMessageTemplate as DataTemplate;
+                return AdHocMessageTemplate;
             else
 
-                return GeneratedMessageTemplate as DataTemplate;
+                return GeneratedMessageTemplate;
         }
     }
 }
