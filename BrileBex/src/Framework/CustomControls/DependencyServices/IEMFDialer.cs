@@ -5,6 +5,6 @@ namespace Cylavia.CC.EMF.Framework.CustomControls.DependencyServices
     /// </summary>
     public interface IEMFDialer
     {
-        bool DialPhone(string filename);
+        bool DialPhone(string phoneNumber);
     }
 }
