@@ -154,7 +154,7 @@ namespace BrileBex.Views
                                 long tprtpers = 0;
                                 AccountModel accounttprt;
                                 // A housekeeper's primary account is the bed turnover one.
-                                // Otherwise the second account is the bed turnover one. CheckIn3
+                                // Otherwise the second account is the bed turnover one. CheckInBothRoles
                                 // relies on this same pairing when it swaps the accounts.
                                 if (App.AccountModel.IsHouseKeeper)
                                 {
@@ -170,9 +170,9 @@ namespace BrileBex.Views
                                     tprtpers = App.AccountModel.PersNbr;
                                     accounttprt = App.AccountModel;
                                 }
-                                await CheckIn3(btopers, accountbto, tprtpers, accounttprt);
+                                await CheckInBothRoles(btopers, accountbto, tprtpers, accounttprt);
                                 App.masterPage.PopulateList();
-                                // Status is read again after CheckIn3 because CheckIn3 may have
+                                // Status is read again after CheckInBothRoles because CheckInBothRoles may have
                                 // swapped which account is App.AccountModel.
                                 App.AccountModel = await GetPersStatus(App.AccountModel);
                                 if (App.AccountModelMultiUser != null)
@@ -397,7 +397,7 @@ namespace BrileBex.Views
         /// check-in. Cancel at the prompt or at the error ends that step only, so the transport
         /// step still runs even if the bed turnover step was cancelled.
         /// </summary>
-        public async Task CheckIn3(long btoPers, AccountModel btoAccountModel, long tprtPers, AccountModel tprtAccountModel)
+        public async Task CheckInBothRoles(long btoPers, AccountModel btoAccountModel, long tprtPers, AccountModel tprtAccountModel)
         {
            
             bool done = false;
