@@ -386,9 +386,7 @@ namespace BrileBex.Views
 
         public async Task<AccountModel> GetPersStatus(AccountModel accountModel)
         {
-            var retVar = new AccountModel();
-            retVar = await App.DataService.GetPersStatus(accountModel);
-            return retVar;
+            return await App.DataService.GetPersStatus(accountModel);
         }
 
         /// <summary>
@@ -500,12 +498,7 @@ namespace BrileBex.Views
 
         public async Task<ActionResultDto> CheckIn(string deviceId)
         {
-            ActionResultDto retval = new ActionResultDto();
-
-            retval = await App.DataService.CheckIn(App.AccountModel, deviceId, App.PushNotificationToken);
-            
-                
-            return retval;
+            return await App.DataService.CheckIn(App.AccountModel, deviceId, App.PushNotificationToken);
         }
 
         /// <summary>
@@ -513,12 +506,7 @@ namespace BrileBex.Views
         /// </summary>
         public async Task<ActionResultDto> CheckInMulti(string deviceId, long persNbr, AccountModel model)
         {
-            ActionResultDto retval = new ActionResultDto();
-
-            retval = await App.DataService.CheckIn(model, deviceId, App.PushNotificationToken);
-
-
-            return retval;
+            return await App.DataService.CheckIn(model, deviceId, App.PushNotificationToken);
         }
 
         /// <summary>
