@@ -122,12 +122,12 @@ namespace BrileBex.Views
                             // Rebuilt on each press so repeated Delay taps never accumulate
                             // duplicate reasons.
                             reasonsList = new List<ReasonItem>();
-                            foreach (var ReasonItem in jobDetailViewModel.job.DelayReasons)
+                            foreach (var reason in jobDetailViewModel.job.DelayReasons)
                             {
                                 reasonsList.Add(new ReasonItem
                                 {
-                                    Text = ReasonItem.Descript,
-                                    Value = ReasonItem.WkflowStatReasCd,
+                                    Text = reason.Descript,
+                                    Value = reason.WkflowStatReasCd,
                                 });
                             }
                             var page1 = new JobDelay(jobDetailViewModel.job.WkflowNbr, reasonsList);
