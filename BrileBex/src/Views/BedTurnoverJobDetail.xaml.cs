@@ -130,21 +130,21 @@ namespace BrileBex.Views
                                     Value = reason.WkflowStatReasCd,
                                 });
                             }
-                            var page1 = new JobDelay(jobDetailViewModel.job.WkflowNbr, reasonsList);
+                            var delayPage = new JobDelay(jobDetailViewModel.job.WkflowNbr, reasonsList);
 
                             // The delay page shares this view model, so changes it makes are
                             // visible here when it is popped.
-                            page1.BindingContext = jobDetailViewModel;
+                            delayPage.BindingContext = jobDetailViewModel;
 
-                            await Navigation.PushAsync(page1);
+                            await Navigation.PushAsync(delayPage);
                         }
                         else if (processing == "Cancel")
                         {
                             // Cancel reasons are passed through unconverted, unlike delay reasons,
                             // which are mapped to ReasonItem first.
-                            var page1 = new JobCancel(jobDetailViewModel.job.WkflowNbr, jobDetailViewModel.job.CancelReasons);
-                            page1.BindingContext = jobDetailViewModel;
-                            await Navigation.PushAsync(page1);
+                            var cancelPage = new JobCancel(jobDetailViewModel.job.WkflowNbr, jobDetailViewModel.job.CancelReasons);
+                            cancelPage.BindingContext = jobDetailViewModel;
+                            await Navigation.PushAsync(cancelPage);
 
                         }
 
