@@ -69,11 +69,11 @@ namespace BrileBex.Views
                     {
                         if (SelectReason.SelectedItem == null)
                         {
-                            ErrorLabel1.IsVisible = true;
+                            ReasonErrorLabel.IsVisible = true;
                         }
                         else
                         {
-                            ErrorLabel1.IsVisible = false;
+                            ReasonErrorLabel.IsVisible = false;
                             // validity checks need to be foolproof so server data not corrupted by false info
 
                             if (ValidateDelayTime(DurationEntry.Text))
@@ -169,43 +169,43 @@ namespace BrileBex.Views
         }
 
         /// <summary>
-        /// Shows ErrorLabel2 on any failure and hides it once the input passes, so the label always
+        /// Shows DurationErrorLabel on any failure and hides it once the input passes, so the label always
         /// reflects the last validation.
         /// </summary>
         private bool ValidateDelayTime(string delayTime)
         {
             if (string.IsNullOrEmpty(delayTime))
             {
-                ErrorLabel2.IsVisible = true;
+                DurationErrorLabel.IsVisible = true;
                 return false;
             }
             else
             {
-                ErrorLabel2.IsVisible = false;
+                DurationErrorLabel.IsVisible = false;
             }
 
             int delay;
 
             if (!int.TryParse(delayTime, out delay))
             {
-                ErrorLabel2.IsVisible = true;
+                DurationErrorLabel.IsVisible = true;
                 return false;
             }
             else
             {
-                ErrorLabel2.IsVisible = false;
+                DurationErrorLabel.IsVisible = false;
             }
 
             // Range is 1 to 999 inclusive: "0" and "-5" parse but fail here, and "1000" fails.
             // Text too long for an int already failed TryParse above.
             if (delay <= 0 || delay > 999)
             {
-                ErrorLabel2.IsVisible = true;
+                DurationErrorLabel.IsVisible = true;
                 return false;
             }
             else
             {
-                ErrorLabel2.IsVisible = false;
+                DurationErrorLabel.IsVisible = false;
             }
             return true;
 

@@ -269,7 +269,7 @@ namespace BrileBex.Tests.ViewModels
 
             var change = server.Calls.SingleOrDefault(c => c.Method == "ChangeJobState").Args;
             Assert.Equal(sent, change != null);
-            Assert.Equal(!sent, page.FindByName<Label>("ErrorLabel2").IsVisible);
+            Assert.Equal(!sent, page.FindByName<Label>("DurationErrorLabel").IsVisible);
             if (sent)
             {
                 var options = (List<KeyValuePair<string, string>>)change[3];
