@@ -173,8 +173,8 @@ namespace BrileBex
             {
                 if (MainPage.Navigation.ModalStack.Count > 0) //v1.5.7-hi
                 {
-                    var temp = MainPage.Navigation.ModalStack[0] as MasterDetailPage;
-                    var temp2 = temp?.Detail; //v1.5.7-hi
+                    var modalHome = MainPage.Navigation.ModalStack[0] as MasterDetailPage;
+                    var modalDetail = modalHome?.Detail; //v1.5.7-hi
 
                     while (MainPage.Navigation.ModalStack.Count > 0)
                     {
@@ -276,15 +276,15 @@ namespace BrileBex
                     {
                         if (MainPage.Navigation.ModalStack.Count > 0)
                         {                            
-                            var temp = MainPage.Navigation.ModalStack[0] as MasterDetailPage; //v1.5.7-hi
-                            var temp2 = temp.Detail as NavigationPage; //v1.5.7-hi
+                            var modalHome = MainPage.Navigation.ModalStack[0] as MasterDetailPage; //v1.5.7-hi
+                            var modalDetail = modalHome.Detail as NavigationPage; //v1.5.7-hi
 
-                            Type masterPageType = temp2.CurrentPage.GetType();
+                            Type currentPageType = modalDetail.CurrentPage.GetType();
                             // Only the job list or inbox is carried back into home's detail. Any
                             // other page is left as it was.
-                            if((masterPageType == typeof(JobList)) || (masterPageType == typeof(Inbox)))
+                            if((currentPageType == typeof(JobList)) || (currentPageType == typeof(Inbox)))
                             {
-                                home.Detail = new NavigationPage(temp2.CurrentPage);
+                                home.Detail = new NavigationPage(modalDetail.CurrentPage);
                             }
                         }
                     }
