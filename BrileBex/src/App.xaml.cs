@@ -187,7 +187,7 @@ namespace BrileBex
         protected override void OnResume()
         {
             TimeSpan span = DateTime.Now - sleepTime;
-            double number = span.TotalMinutes;
+            double minutesAsleep = span.TotalMinutes;
             
             if(!string.IsNullOrEmpty(Settings.ShortServiceUrl))
             {
@@ -223,7 +223,7 @@ namespace BrileBex
             // The timeout only applies when it is at least 5 minutes. Smaller values, including 0,
             // never log out. For example, MSTO "10" with a 12.5-minute sleep logs out, but MSTO
             // "3" never does.
-            if (timeoutTime >= 5 && number >= timeoutTime)
+            if (timeoutTime >= 5 && minutesAsleep >= timeoutTime)
             {
                 try
                 {
