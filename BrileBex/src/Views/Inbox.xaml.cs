@@ -130,8 +130,8 @@ namespace BrileBex.Views
                         {
                                 // The sender is the context-menu MenuItem, whose CommandParameter
                                 // is bound to the row's message.
-                                MessageDto menuItem = ((MenuItem)sender).CommandParameter as MessageDto;
-                                await Navigation.PushAsync(new MessageReply(menuItem));
+                                MessageDto message = ((MenuItem)sender).CommandParameter as MessageDto;
+                                await Navigation.PushAsync(new MessageReply(message));
                         }
 
                         if(processing == "OnDelete")
@@ -141,9 +141,9 @@ namespace BrileBex.Views
                             {
                                 App.ActivityIndicator.Show("Deleting Message");
 
-                                MessageDto menuItem = ((MenuItem)sender).CommandParameter as MessageDto;
+                                MessageDto message = ((MenuItem)sender).CommandParameter as MessageDto;
 
-                                await inboxViewModel.DeleteMessage(menuItem.MsgNbr, menuItem.PersNbr);
+                                await inboxViewModel.DeleteMessage(message.MsgNbr, message.PersNbr);
 
 
                                 int genMessageTotal = await inboxViewModel.GetMessages();
