@@ -932,7 +932,7 @@ namespace BrileBex.Views
                         jobsListViewModel.NoConnection = true;
                         return;
                     }
-                    catch (TimeoutException tieaoutEx)
+                    catch (TimeoutException timeoutEx)
                     {
                         App.ActivityIndicator.Dismiss();
                         await this.DisplayAlert("Timeout Error", "Wi-Fi connection interrupted, please try again.", "OK");
