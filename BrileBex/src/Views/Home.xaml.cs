@@ -363,8 +363,8 @@ namespace BrileBex.Views
                             App.ActivityIndicator.Dismiss();
                             // The cancel button is "Details", so a false result means the user
                             // asked to see the exception message.
-                            bool answerd = await DisplayAlert("Error", "An error occured during processing, please refresh and try again.", "OK", "Details");
-                            if(!answerd)
+                            bool answer = await DisplayAlert("Error", "An error occured during processing, please refresh and try again.", "OK", "Details");
+                            if(!answer)
                             {
                                 await DisplayAlert("Error Details", exp.Message, "OK");
                             }
