@@ -40,20 +40,20 @@ namespace Cylavia.CC.EMF.Framework.CustomControls.Droid.Renderers
             LinearLayout layout = new LinearLayout(context);
 
 
-            RelativeLayout.LayoutParams relativelayout1pars = new RelativeLayout.LayoutParams
-                ((int)Android.Views.ViewGroup.LayoutParams.MatchParent, (int)Android.Views.ViewGroup.LayoutParams.MatchParent);
+            RelativeLayout.LayoutParams matchParentParams = new RelativeLayout.LayoutParams
+                (ViewGroup.LayoutParams.MatchParent, ViewGroup.LayoutParams.MatchParent);
 
-            RelativeLayout.LayoutParams parms3 = new RelativeLayout.LayoutParams
-                (-1, -1);
+            RelativeLayout.LayoutParams frameLayoutParams = new RelativeLayout.LayoutParams
+                (ViewGroup.LayoutParams.MatchParent, ViewGroup.LayoutParams.MatchParent);
 
 
             FrameLayout frameLayout = new FrameLayout(context);
-            frameLayout.LayoutParameters = parms3;
+            frameLayout.LayoutParameters = frameLayoutParams;
 
 
 
-            RelativeLayout relativelayout1 = new RelativeLayout(context);
-            relativelayout1.LayoutParameters = relativelayout1pars;
+            RelativeLayout buttonLayout = new RelativeLayout(context);
+            buttonLayout.LayoutParameters = matchParentParams;
 
 
             Button buttonLeft = new Button(context);
@@ -62,7 +62,7 @@ namespace Cylavia.CC.EMF.Framework.CustomControls.Droid.Renderers
             buttonLeft.SetBackgroundColor(cellItem.LeftButtonBackgroundColor.ToAndroid());
 
             buttonLeft.Text = cellItem.LeftButtonText;
-            buttonLeft.LayoutParameters = new RelativeLayout.LayoutParams(cellItem.ButtonWidth, -1);
+            buttonLeft.LayoutParameters = new RelativeLayout.LayoutParams(cellItem.ButtonWidth, ViewGroup.LayoutParams.MatchParent);
 
 
             buttonLeft.Click += (s, a) =>
@@ -71,10 +71,10 @@ namespace Cylavia.CC.EMF.Framework.CustomControls.Droid.Renderers
             };
 
 
-            RelativeLayout.LayoutParams parms2 = new RelativeLayout.LayoutParams
-                (cellItem.ButtonWidth, -1);
+            RelativeLayout.LayoutParams rightButtonParams = new RelativeLayout.LayoutParams
+                (cellItem.ButtonWidth, ViewGroup.LayoutParams.MatchParent);
 
-            parms2.AddRule(LayoutRules.AlignParentRight);
+            rightButtonParams.AddRule(LayoutRules.AlignParentRight);
 
 
             Button buttonRight = new Button(context);
@@ -82,33 +82,33 @@ namespace Cylavia.CC.EMF.Framework.CustomControls.Droid.Renderers
             buttonRight.SetTextColor(cellItem.RightButtonTextColor.ToAndroid());
             buttonRight.SetBackgroundColor(cellItem.RightButtonBackgroundColor.ToAndroid());
 
-            buttonRight.LayoutParameters = parms2;
+            buttonRight.LayoutParameters = rightButtonParams;
 
             buttonRight.Text = cellItem.RightButtonText;
             buttonRight.Click += (s, a) =>
             {
                 cellItem.RightButtonClicked(this);
             };
-            relativelayout1.AddView(buttonLeft);
-            relativelayout1.AddView(buttonRight);
+            buttonLayout.AddView(buttonLeft);
+            buttonLayout.AddView(buttonRight);
 
 
             LinearLayout inner = new LinearLayout(context);
-            inner.LayoutParameters = relativelayout1pars;
+            inner.LayoutParameters = matchParentParams;
 
             TextView txtview = new TextView(context);
             txtview.Text = cellItem.HeaderText;
             txtview.SetBackgroundColor(Android.Graphics.Color.White);
-            txtview.LayoutParameters = relativelayout1pars;
+            txtview.LayoutParameters = matchParentParams;
             txtview.Gravity = GravityFlags.CenterVertical;
             txtview.SetPadding(10, 10, 10, 10);
             inner.AddView(txtview);
             // Order matters: the buttons are added first so the header layer sits on top and hides
             // them until it is dragged.
-            frameLayout.AddView(relativelayout1);
+            frameLayout.AddView(buttonLayout);
             frameLayout.AddView(inner);
             layout.AddView(frameLayout);
-            layout.LayoutParameters = relativelayout1pars;
+            layout.LayoutParameters = matchParentParams;
             view = layout;
 
             // Only the header layer takes touches; the buttons get theirs once they are uncovered.
