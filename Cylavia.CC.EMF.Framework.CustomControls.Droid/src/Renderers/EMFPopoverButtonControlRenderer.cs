@@ -31,8 +31,8 @@ namespace Cylavia.CC.EMF.Framework.CustomControls.Droid.Renderers
 				Rect dimensions = GetViewBoundsOnScreen(this.Control);
 				// Left offset that centres the popover on the button, e.g. a button at 50 with w 400
 				// and popover width 200 gives 150.
-				int popuWidth = dimensions.Left + w / 2 - _popupWindow.Width / 2;
-				_popupWindow.Update(popuWidth, dimensions.Bottom, -1, -1);
+				int popupLeft = dimensions.Left + w / 2 - _popupWindow.Width / 2;
+				_popupWindow.Update(popupLeft, dimensions.Bottom, -1, -1);
 			}
 		}
 
@@ -90,23 +90,23 @@ namespace Cylavia.CC.EMF.Framework.CustomControls.Droid.Renderers
 		/// </summary>
 		private Rect GetViewBoundsOnScreen(Android.Views.View v)
 		{
-			var r = new int[2];
+			var screenLocation = new int[2];
 			if (v == null)
 				return null;
 			try
 			{
-				v.GetLocationOnScreen(r);
+				v.GetLocationOnScreen(screenLocation);
 			}
 			catch
 			{
 				return null;
 			}
 
-			var r2 = new Rect { Left = r[0], Top = r[1] };
-			r2.Right = r2.Left + v.Width;
-			r2.Bottom = r2.Top + v.Height;
+			var screenBounds = new Rect { Left = screenLocation[0], Top = screenLocation[1] };
+			screenBounds.Right = screenBounds.Left + v.Width;
+			screenBounds.Bottom = screenBounds.Top + v.Height;
 
-			return r2;
+			return screenBounds;
 		}
 
 		/// <summary>
@@ -130,9 +130,9 @@ namespace Cylavia.CC.EMF.Framework.CustomControls.Droid.Renderers
 			// OutsideTouchable lets a touch outside the popover reach it, so it can close without
 			// an explicit call.
 			_popupWindow.OutsideTouchable = true;
-			int popuWidth = left + this.Width / 2 - _popupWindow.Width / 2;
+			int popupLeft = left + this.Width / 2 - _popupWindow.Width / 2;
 			// The renderer, which is on screen, lends the popover its window.
-			_popupWindow.ShowAtLocation(this, GravityFlags.Left | GravityFlags.Top, popuWidth, top);
+			_popupWindow.ShowAtLocation(this, GravityFlags.Left | GravityFlags.Top, popupLeft, top);
 		}
 
 		private Drawable GetShape()
