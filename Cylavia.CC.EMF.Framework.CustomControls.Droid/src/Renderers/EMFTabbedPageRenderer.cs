@@ -29,27 +29,27 @@ namespace Cylavia.CC.EMF.Framework.CustomControls.Droid.Renderers
             EMFTabbedPage model = Element as EMFTabbedPage;
             // Assumes the context is an Activity with an action bar; otherwise the calls below
             // throw.
-            Activity a = Context as Activity;
+            Activity activity = Context as Activity;
 
             if (model != null)
             {
-                var s = Context.GetSystemService("window").JavaCast<Android.Views.IWindowManager>().DefaultDisplay.Rotation;
+                var rotation = Context.GetSystemService(Context.WindowService).JavaCast<Android.Views.IWindowManager>().DefaultDisplay.Rotation;
                 // In landscape the tabs share the main bar, so the main bar gets the colour. In
                 // portrait the tabs sit in the stacked bar, which gets the colour instead.
-                if (s == (SurfaceOrientation.Rotation90) || s == (SurfaceOrientation.Rotation270))
+                if (rotation == (SurfaceOrientation.Rotation90) || rotation == (SurfaceOrientation.Rotation270))
                 {
-                    a.ActionBar.SetBackgroundDrawable(new ColorDrawable(model.BackgroundColor.ToAndroid()));
+                    activity.ActionBar.SetBackgroundDrawable(new ColorDrawable(model.BackgroundColor.ToAndroid()));
                 }
                 else
                 {
-                    a.ActionBar.SetBackgroundDrawable(new ColorDrawable(Android.Graphics.Color.Transparent));
-                    a.ActionBar.SetStackedBackgroundDrawable(new ColorDrawable(model.BackgroundColor.ToAndroid()));
+                    activity.ActionBar.SetBackgroundDrawable(new ColorDrawable(Android.Graphics.Color.Transparent));
+                    activity.ActionBar.SetStackedBackgroundDrawable(new ColorDrawable(model.BackgroundColor.ToAndroid()));
                 }
             }
 
-            for (int i = 0; i < a.ActionBar.TabCount; i++)
+            for (int i = 0; i < activity.ActionBar.TabCount; i++)
             {
-                var tab = a.ActionBar.GetTabAt(i);
+                var tab = activity.ActionBar.GetTabAt(i);
                 if (tab == null)
                 {
                     // One missing tab stops the loop and skips base.DispatchDraw for this frame.
