@@ -44,8 +44,8 @@ namespace Cylavia.CC.EMF.Framework.CustomControls.Droid.Renderers
             {
                 // Calling OnTimeSet formats the starting value and writes it back to Time, as a
                 // dialog choice would.
-                OnTimeSet(null, (int)customTimePicker.NullableTime.Value.Hours,
-                    (int)customTimePicker.NullableTime.Value.Minutes);
+                OnTimeSet(null, customTimePicker.NullableTime.Value.Hours,
+                    customTimePicker.NullableTime.Value.Minutes);
             }
 
             // Removing the key listener blocks typing, so the time can only come from the dialog.
@@ -93,8 +93,8 @@ namespace Cylavia.CC.EMF.Framework.CustomControls.Droid.Renderers
                         // empty NullableTime only clears the text box and leaves Time as it was.
                         if (customTimePicker.NullableTime.HasValue)
                         {
-                            OnTimeSet(null, (int)customTimePicker.NullableTime.Value.Hours,
-                                (int)customTimePicker.NullableTime.Value.Minutes);
+                            OnTimeSet(null, customTimePicker.NullableTime.Value.Hours,
+                                customTimePicker.NullableTime.Value.Minutes);
                         }
                         else
                         {
