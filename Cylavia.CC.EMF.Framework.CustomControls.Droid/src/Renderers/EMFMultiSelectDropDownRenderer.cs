@@ -113,10 +113,10 @@ namespace Cylavia.CC.EMF.Framework.CustomControls.Droid.Renderers
                 // entry.
                 for (int i = 0; i < menuItems.Count; i++)
                 {
-                    IMenuItem device = menu.Menu.GetItem(i);
-                    if (!device.IsVisible && device.TitleFormatted.ToString() == obj)
+                    IMenuItem menuItem = menu.Menu.GetItem(i);
+                    if (!menuItem.IsVisible && menuItem.TitleFormatted.ToString() == obj)
                     {
-                        device.SetVisible(true);
+                        menuItem.SetVisible(true);
                         break;
                     }
                 }
