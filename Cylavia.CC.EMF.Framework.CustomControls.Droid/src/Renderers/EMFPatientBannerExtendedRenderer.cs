@@ -95,8 +95,7 @@ namespace Cylavia.CC.EMF.Framework.CustomControls.Droid.Renderers
         /// </summary>
         private int GetResourceIdFromContext(string resourceName)
         {
-            var name = (base.Context as Android.App.Activity).Resources.GetIdentifier(resourceName, "id", (base.Context as Android.App.Activity).PackageName);
-            return name;
+            return (base.Context as Android.App.Activity).Resources.GetIdentifier(resourceName, "id", (base.Context as Android.App.Activity).PackageName);
         }
 
         /// <summary>
@@ -115,10 +114,10 @@ namespace Cylavia.CC.EMF.Framework.CustomControls.Droid.Renderers
 
                 // The image view is optional in the inflated layout, so a missing view is skipped
                 // rather than treated as an error.
-                var PatientImage = (view.FindViewById(GetResourceIdFromContext("BannerPatientImage")) as ImageView);
-                if (PatientImage != null)
+                var patientImage = (view.FindViewById(GetResourceIdFromContext("BannerPatientImage")) as ImageView);
+                if (patientImage != null)
                 {
-                    PatientImage.SetImageBitmap(bitmap);
+                    patientImage.SetImageBitmap(bitmap);
                 }
             }
         }
