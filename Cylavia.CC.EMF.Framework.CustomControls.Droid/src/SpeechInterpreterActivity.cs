@@ -19,7 +19,7 @@ namespace Cylavia.CC.EMF.Framework.CustomControls.Droid
 		/// This request code is matched in OnActivityResult to recognise the speech result.
 		/// </summary>
 		readonly int VOICE = 10;
-		readonly string REC = "android.hardware.microphone";
+		readonly string REC = PackageManager.FeatureMicrophone;
 
 		protected override void OnCreate(Bundle bundle)
 		{
