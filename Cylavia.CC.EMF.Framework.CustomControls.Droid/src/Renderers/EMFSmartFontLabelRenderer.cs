@@ -59,12 +59,12 @@ namespace Cylavia.CC.EMF.Framework.CustomControls.Droid.Renderers
         {
             // Measure with a very wide limit so the text's natural single-line width shows up in
             // MeasuredWidth.
-            int width = MeasureSpec.MakeMeasureSpec(5000, MeasureSpecMode.AtMost);
-            int height = MeasureSpec.MakeMeasureSpec(0, MeasureSpecMode.Unspecified);
+            int widthMeasureSpec = MeasureSpec.MakeMeasureSpec(5000, MeasureSpecMode.AtMost);
+            int heightMeasureSpec = MeasureSpec.MakeMeasureSpec(0, MeasureSpecMode.Unspecified);
             // Text at or under CharacterLimit is never shrunk.
             if (control.Text.Length > view.CharacterLimit)
             {
-                control.Measure(width, height);
+                control.Measure(widthMeasureSpec, heightMeasureSpec);
                 // The label's own width in pixels, 0 until it is laid out.
                 double maxWidth = Width;
                 if (view.WidthPercentage > 0)
@@ -84,7 +84,7 @@ namespace Cylavia.CC.EMF.Framework.CustomControls.Droid.Renderers
                     }
 
                     view.FontSize = view.FontSize - 1;
-                    control.Measure(width, height);
+                    control.Measure(widthMeasureSpec, heightMeasureSpec);
                 }
             }
         }
