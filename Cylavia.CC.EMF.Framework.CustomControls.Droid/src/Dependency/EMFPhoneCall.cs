@@ -13,7 +13,7 @@ namespace Cylavia.CC.EMF.Framework.CustomControls.Droid.Dependency
         /// Returns false without dialing when there is no Forms context or when IsIntentAvailable
         /// rejects the call intent.
         /// </summary>
-        public bool DialPhone(string filename)
+        public bool DialPhone(string phoneNumber)
         {
             Android.Content.Context context = Xamarin.Forms.Forms.Context;
 
@@ -21,7 +21,7 @@ namespace Cylavia.CC.EMF.Framework.CustomControls.Droid.Dependency
                 return false;
 
             var intent = new Android.Content.Intent(Android.Content.Intent.ActionCall);
-            intent.SetData(Android.Net.Uri.Parse("tel:" + filename));
+            intent.SetData(Android.Net.Uri.Parse("tel:" + phoneNumber));
             if (IsIntentAvailable(context, intent))
             {
                 context.StartActivity(intent);
