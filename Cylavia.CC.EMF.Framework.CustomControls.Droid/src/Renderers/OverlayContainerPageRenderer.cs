@@ -68,7 +68,7 @@ namespace Cylavia.CC.EMF.Framework.CustomControls.Droid.Renderers
                 verticalBoundsHelper.UpdateLayoutSize(slidingOverlay);
                 Rect renderedRect = basePage.OverlayShowing ? verticalBoundsHelper.GetShowPosition() : verticalBoundsHelper.GetHidePosition();
 
-                ((VisualElement)slidingOverlay).Layout(new Rectangle(renderedRect.Left / displayMetrics.Density, renderedRect.Top / displayMetrics.Density,
+                slidingOverlay.Layout(new Rectangle(renderedRect.Left / displayMetrics.Density, renderedRect.Top / displayMetrics.Density,
                     (renderedRect.Right - renderedRect.Left) / displayMetrics.Density, (renderedRect.Bottom - renderedRect.Top) / displayMetrics.Density));
 
                 if (slidingOverlayRenderer != null)
@@ -142,7 +142,7 @@ namespace Cylavia.CC.EMF.Framework.CustomControls.Droid.Renderers
                 else {
                     elementRect = verticalBoundsHelper.GetHidePosition();
                 }
-                ((VisualElement)menu).Layout(new Rectangle(elementRect.Left/displayMetrics.Density, elementRect.Top / displayMetrics.Density,
+                menu.Layout(new Rectangle(elementRect.Left/displayMetrics.Density, elementRect.Top / displayMetrics.Density,
                     (elementRect.Right-elementRect.Left) / displayMetrics.Density, (elementRect.Bottom - elementRect.Top)/ displayMetrics.Density));
 
                 slidingOverlayRenderer.UpdateLayout();
