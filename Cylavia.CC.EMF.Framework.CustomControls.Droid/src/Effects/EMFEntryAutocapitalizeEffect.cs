@@ -36,7 +36,7 @@ namespace Cylavia.CC.EMF.Framework.CustomControls.Droid.Effects
 							break;
 						case EMFEntryAutocapitalizeType.AllCharacters:
 							control.InputType = Android.Text.InputTypes.ClassText | Android.Text.InputTypes.TextFlagCapCharacters;
-							// The caps display is set only here and reset only by Default, so
+							// The caps display is set only here and reset only by None, so
 							// Sentences and Words keep whatever caps setting the view already had.
 							control.SetAllCaps(true);
 							break;
