@@ -101,10 +101,10 @@ namespace Cylavia.CC.EMF.Framework.CustomControls.Droid.Renderers
         }
 
         /// <summary>
-        /// Makes the first hidden item whose title equals obj visible again and counts it back in.
+        /// Makes the first hidden item with that title visible again and counts it back in.
         /// The count rises even when no hidden item matches.
         /// </summary>
-        public void Send(string obj)
+        public void Send(string title)
         {
             try
             {
@@ -114,7 +114,7 @@ namespace Cylavia.CC.EMF.Framework.CustomControls.Droid.Renderers
                 for (int i = 0; i < menuItems.Count; i++)
                 {
                     IMenuItem menuItem = menu.Menu.GetItem(i);
-                    if (!menuItem.IsVisible && menuItem.TitleFormatted.ToString() == obj)
+                    if (!menuItem.IsVisible && menuItem.TitleFormatted.ToString() == title)
                     {
                         menuItem.SetVisible(true);
                         break;

@@ -5,6 +5,6 @@ namespace Cylavia.CC.EMF.Framework.CustomControls.Interfaces
     /// </summary>
     public interface IRenderer
     {
-        void Send(string item);
+        void Send(string title);
     }
 }
